@@ -1,0 +1,77 @@
+using UnityEngine;
+
+/// <summary>
+/// Steers toward the first target found within FollowRange.
+/// </summary>
+[System.Serializable]
+public class EnemyFlyTowardsPlayer : MonoBehaviour {
+	public Transform Sprite;
+	private bool FacingRight = true;
+	/// <summary>
+	/// Public, so a target can be assigned up front, which skips the overlap search.
+	/// </summary>
+	public GameObject Target;
+	public LayerMask TargetLayers;
+	
+	public float FollowSpeed = 20;
+	public float Acceleration = 20;
+	public float FollowRange = 8;
+	/// <summary>
+	/// When false, the enemy keeps tracking and steering while off-screen.
+	/// </summary>
+	public bool DisableAtRange = true;
+	
+	public void Start ()
+	{
+	}
+	
+	public void Flip ()
+	{
+		FacingRight = !FacingRight;
+		Vector3 scale = transform.localScale;
+		scale.x *= -1;
+		transform.localScale = scale;
+	}
+
+	public void Update ()
+	{
+		if (Sprite.GetComponent<Renderer>().isVisible || DisableAtRange == false)
+		{
+			Collider2D Player = Physics2D.OverlapCircle(transform.position, FollowRange, TargetLayers);
+			if (Player != null && Target == null) Target = Player.gameObject;
+			
+			if (Target != null)
+			{
+				if (Target.transform.position.x > transform.position.x && FacingRight == false) Flip();
+				else if (Target.transform.position.x < transform.position.x && FacingRight) Flip();
+			}
+		}
+	}
+
+	public void FixedUpdate ()
+	{
+		// Off-screen with DisableAtRange set, no force or cap is applied, so the body keeps its
+		// current velocity.
+		if (Sprite.GetComponent<Renderer>().isVisible || DisableAtRange == false)
+		{
+			if (Target != null)
+			{
+				// Speed caps only apply along the facing direction and toward the target's side
+				// vertically.
+				if (GetComponent<Rigidbody2D>().velocity.x > FollowSpeed && FacingRight) { Vector2 vg = GetComponent<Rigidbody2D>().velocity; vg.x = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vg; }
+				else if (GetComponent<Rigidbody2D>().velocity.x < -FollowSpeed && FacingRight == false) { Vector2 vl = GetComponent<Rigidbody2D>().velocity; vl.x = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vl; }
+				
+				if(GetComponent<Rigidbody2D>().velocity.y > FollowSpeed && Target.transform.position.y > transform.position.y) { Vector2 vd = GetComponent<Rigidbody2D>().velocity; vd.y = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vd; }
+				else if(GetComponent<Rigidbody2D>().velocity.y < -FollowSpeed && Target.transform.position.y < transform.position.y) { Vector2 vh = GetComponent<Rigidbody2D>().velocity; vh.y = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vh; }
+				
+				// Full Acceleration below half FollowSpeed on both axes, half above; the force is
+				// scaled by distance to the target.
+				if(GetComponent<Rigidbody2D>().velocity.x < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.x > -FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y > -FollowSpeed * 0.5f)
+				{
+					GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * Acceleration * Time.smoothDeltaTime);
+				}
+				else GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * (Acceleration / 2) * Time.smoothDeltaTime);
+			}
+		}
+	}
+}

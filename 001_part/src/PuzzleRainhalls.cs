@@ -1,0 +1,62 @@
+using UnityEngine;
+
+/// <summary>
+/// Three-way switch: each choice moves stuff[0] to its own height, and the chosen switch is
+/// disabled while the other two are enabled.
+/// </summary>
+public class PuzzleRainhalls : MonoBehaviour {
+
+	int num;
+	
+	public Transform[] stuff;
+	
+	public void Switch(int thenum)
+	{
+		num = thenum;
+		if (num == 0)
+		{
+			var Z = -8.0f;
+			var POS = stuff[0].transform.position;
+			POS.y = Z;
+			stuff[0].transform.position = POS;
+			stuff[1].SendMessage("Unactive");
+			stuff[2].SendMessage("Active");
+			stuff[3].SendMessage("Active");
+			stuff[4].gameObject.active = false;
+			stuff[5].gameObject.active = true;
+			stuff[7].gameObject.active = true;
+			stuff[8].gameObject.active = false;
+		}
+		else if (num == 1)
+		{
+			var Z2 = 0.0f;
+			var POS2 = stuff[0].transform.position;
+			POS2.y = Z2;
+			stuff[0].transform.position = POS2;
+			stuff[1].SendMessage("Active");
+			stuff[2].SendMessage("Unactive");
+			stuff[3].SendMessage("Active");
+			stuff[4].gameObject.active = false;
+			stuff[5].gameObject.active = true;
+			stuff[7].gameObject.active = false;
+			stuff[8].gameObject.active = true;
+		}
+		else if (num == 2)
+		{
+			var Z3 = -16.0f;
+			var POS3 = stuff[0].transform.position;
+			POS3.y = Z3;
+			stuff[0].transform.position = POS3;
+			stuff[1].SendMessage("Active");
+			stuff[2].SendMessage("Active");
+			stuff[3].SendMessage("Unactive");
+			stuff[4].gameObject.active = true;
+			stuff[5].gameObject.active = false;
+			stuff[7].gameObject.active = true;
+			stuff[8].gameObject.active = false;
+		}
+		// Shakes the camera on any call, even for a value other than 0 to 2.
+		stuff[6].SendMessage("CamShake", 2);
+	}
+	
+}

@@ -327,8 +327,7 @@ public class Menu : MonoBehaviour
 						}
 						else if (Num == 1)
 						{
-							// Only the port text is stored; JoinGame connects with portnum, which
-							// is never set from theport here.
+							// The port text is stored; JoinGame connects to it.
 							PlayerPrefs.SetString("SavedPort", theport);
 							JoinGame();
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
@@ -414,6 +413,7 @@ public class Menu : MonoBehaviour
 	
 	public void JoinGame()
 	{
+		portnum = int.Parse(theport);
 		Network.Connect (theIPaddress, portnum);
 	}
 	
@@ -527,7 +527,8 @@ public class Menu : MonoBehaviour
 	public void StartMatch()
 	{
 		// Loads the local level before the RPC, so clients are told after the server starts
-		// loading.
+		// loading. PlayerSpawn reads the chosen character from "Character".
+		PlayerPrefs.SetInt("Character", Char[mpplayernum]);
 		Application.LoadLevel("PVP" + "Factory" + "");
 		if (Network.isServer == true)
 		{	

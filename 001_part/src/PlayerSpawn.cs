@@ -308,7 +308,12 @@ public class PlayerSpawn : MonoBehaviour
 	[RPC]
 	public void SpawnMe ( int playernum, string playername)
 	{
-		Network.Instantiate(PlayerPrefabs[0], new Vector2(0,0), Quaternion.identity, 0);
+		GameObject spawned = Network.Instantiate(PlayerPrefabs[0], new Vector2(0,0), Quaternion.identity, 0) as GameObject;
+		// The player spawned for this machine's own number becomes player 1.
+		if (playernum == (Network.isServer ? 0 : PlayerPrefs.GetInt("MPPlayerNum")))
+		{
+			NewPlayer1(spawned);
+		}
 	}
 	
 	public IEnumerator PlayerHurt()
@@ -439,6 +444,10 @@ public class PlayerSpawn : MonoBehaviour
 			}
 		}
 		
+		if (Input.GetButtonDown("Pause"))
+		{
+			Pause();
+		}
 		if (GameOver)
 		{
 			// 0 selects Yes (reload the saved scene) and 1 selects No (main menu). Within ±0.5 the

@@ -1,0 +1,67 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: builds the levels, loads "Splash" and runs the game's frames on the engine stand-in,
+/// driven by lines on standard input: "NAME VALUE" sets an axis, "NAME" presses a button,
+/// "wait SECONDS" runs frames. Prints level loads, what the GUI draws when it changes, and the log.
+/// </summary>
+public static class Program
+{
+	static string level = "", gui = "";
+	static int logged, frames;
+
+	public static void Main()
+	{
+		Levels.Register();
+		Host.LoadLevel("Splash");
+		Frame();
+		string line;
+		while (!Host.Quit && (line = Console.ReadLine()) != null)
+		{
+			var p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (p.Length == 0)
+				continue;
+			if (p[0] == "wait" && p.Length > 1)
+			{
+				int n = Math.Max(1, (int)Math.Round(Number(p[1]) * 60));
+				for (int i = 0; i < n && !Host.Quit; i++)
+					Frame();
+				continue;
+			}
+			if (p.Length > 1)
+				Host.SetAxis(p[0], Number(p[1]));
+			else
+				Host.Press(p[0]);
+			Frame();
+		}
+	}
+
+	static float Number(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	static void Frame()
+	{
+		Host.Frame();
+		frames++;
+		for (; logged < Host.Log.Count; logged++)
+			Print("[log] " + Host.Log[logged]);
+		if (Application.loadedLevelName != level)
+			Print("[level] " + (level = Application.loadedLevelName));
+		var shown = string.Join(" | ", Host.Labels);
+		var area = GameObject.Find("AreaText");
+		if (area != null && !string.IsNullOrEmpty(area.GetComponent<Text>().text))
+			shown += (shown == "" ? "" : " | ") + "text: " + area.GetComponent<Text>().text;
+		if (shown != gui)
+			Print("[gui] " + (gui = shown));
+	}
+
+	static void Print(string s)
+	{
+		Console.WriteLine((frames / 60f).ToString("0.00", CultureInfo.InvariantCulture) + " " + s);
+	}
+}

@@ -80,7 +80,11 @@ public static class Levels
 	{
 		var go = new GameObject("TextManager");
 		go.AddComponent<AudioSource>();
-		go.AddComponent<global::TextManager>();
+		var t = go.AddComponent<global::TextManager>();
+		t.Skin = new GUISkin();
+		t.Box = new Texture();
+		t.Marker = new Texture();
+		t.ItemSound = new AudioClip();
 		return go;
 	}
 
@@ -97,8 +101,7 @@ public static class Levels
 		var wc = wall.AddComponent<BoxCollider2D>();
 		wc.size = new Vector2(0.1f, 0.6f);
 		wc.isTrigger = true;
-		wall.AddComponent<PlayerWallCheck>();
-		go.AddComponent<Player>();
+		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
 		return Host.Prefab(go);
 	}
 

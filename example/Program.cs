@@ -37,6 +37,8 @@ public static class Program
 				Host.Press(p[0]);
 			Frame();
 		}
+		if (Host.Quit)
+			Print("[quit]");
 	}
 
 	static float Number(string s)
@@ -57,7 +59,7 @@ public static class Program
 		if (area != null && !string.IsNullOrEmpty(area.GetComponent<Text>().text))
 			shown += (shown == "" ? "" : " | ") + "text: " + area.GetComponent<Text>().text;
 		if (shown != gui)
-			Print("[gui] " + (gui = shown));
+			Print("[gui] " + ((gui = shown) == "" ? "(nothing)" : shown));
 	}
 
 	static void Print(string s)

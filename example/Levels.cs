@@ -97,8 +97,7 @@ public static class Levels
 		var wc = wall.AddComponent<BoxCollider2D>();
 		wc.size = new Vector2(0.1f, 0.6f);
 		wc.isTrigger = true;
-		wall.AddComponent<PlayerWallCheck>();
-		go.AddComponent<Player>();
+		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
 		return Host.Prefab(go);
 	}
 

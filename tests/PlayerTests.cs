@@ -1,0 +1,260 @@
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests
+{
+	static PlayerSpawn Load()
+	{
+		Host.LoadLevel("Factory Core");
+		Host.Run(2 / 60f);
+		return GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>();
+	}
+
+	static Player P(PlayerSpawn ps) => ps.Player.GetComponent<Player>();
+	static TextManager Tm() => GameObject.Find("TextManager").GetComponent<TextManager>();
+
+	// Up for one frame, then let go.
+	static void Push()
+	{
+		Host.SetAxis("Vertical1", 1);
+		Host.Frame();
+		Host.SetAxis("Vertical1", 0);
+		Host.Frame();
+	}
+
+	// A thing with a trigger box at pos.
+	static T At<T>(Vector2 pos) where T : Component
+	{
+		var c = World.Add<T>(typeof(T).Name, pos);
+		c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+		return c;
+	}
+
+	static void Hazard(Vector2 pos, int dmg)
+	{
+		var d = World.Add<Dangerous>("Spikes", pos);
+		d.HitDetectPos = d.transform;
+		d.WhatIsHittable = -1;
+		d.HitBoxRange = 0.5f;
+		d.Damage = dmg;
+	}
+
+	[Fact]
+	public void PlayersWalkWithTheirAxisFaceTheirWayAndStopAtAWallOnlyWithControl()
+	{
+		World.Fresh();
+		PlayerPrefs.SetInt("Playercount", 2);
+		var ps = Load();
+		Player p = P(ps), p2 = ps.Player2.GetComponent<Player>();
+		Host.SetAxis("Horizontal1", -1);
+		Host.Run(0.5f);
+		Assert.True(p.transform.position.x < -2);
+		Assert.Equal(0, p2.transform.position.x, 3);
+		Assert.False(p.FacingRight);
+		Assert.True(p.transform.localScale.x < 0);
+
+		ps.SendMessage("DisableControl");
+		Host.Frame();
+		var x = p.transform.position.x;
+		Host.Run(0.2f);
+		Assert.Equal(x, p.transform.position.x, 3);
+
+		ps.SendMessage("EnableControl");
+		Host.SetAxis("Horizontal1", 0);
+		Host.SetAxis("Horizontal2", 1);
+		Levels.Box("Wall", new Vector2(3, 0), new Vector2(1, 3));
+		Host.Run(1);
+		Assert.Equal(x, p.transform.position.x, 3);
+		Assert.True(p2.FacingRight);
+		Assert.InRange(p2.transform.position.x, 1.5f, 2.1f);
+		Assert.Equal(0, p2.GetComponent<Rigidbody2D>().velocity.x);
+	}
+
+	[Fact]
+	public void HazardHurtsThePlayerAndAtZeroHealthTheGameOverStarts()
+	{
+		World.Fresh();
+		var ps = Load();
+		var p = P(ps);
+		var hurt = GameObject.Find("PlayerHurtEff").GetComponent<Animator>();
+		Hazard(p.transform.position, 4);
+		for (int i = 0; i < 9 && p.Health == 10; i++)
+			Host.Frame();
+		Assert.Equal(6, p.Health);
+		Assert.True(hurt.GetBool("Hurt"));
+		Assert.DoesNotContain("GAME OVER", Host.Labels);
+
+		Hazard(p.transform.position, 10);
+		Host.Run(0.1f);
+		Assert.Equal(0, p.Health);
+		Assert.Contains("GAME OVER", Host.Labels);
+		Host.Run(3.1f);
+		Assert.Same(ps.GameOverMusic[0], ps.GetComponent<AudioSource>().clip);
+	}
+
+	[Fact]
+	public void WalkingIntoAnItemRefillsUpToTheMaximaNewItemRead()
+	{
+		World.Fresh();
+		PlayerPrefs.SetInt("LauncherAmmoMax", 4);
+		PlayerPrefs.SetInt("Health", 8);
+		PlayerPrefs.SetInt("Missiles", 1);
+		var ps = Load();
+		var p = P(ps);
+		Assert.Equal(8, p.Health);
+		PlayerPrefs.SetInt("MaxHealth", 12);
+		ps.SendMessage("NewItem");
+		var item = World.Add<Item>("Item", new Vector2(2, 0));
+		item.TargetLayers = -1;
+		item.Health = 5;
+		item.Missiles = 10;
+		item.XP = 3;
+		Host.SetAxis("Horizontal1", 1);
+		Host.Run(1);
+		Assert.Equal(12, p.Health);
+		Assert.Equal(4, p.Missiles);
+		Assert.Equal(3, p.XP);
+		Assert.Null(GameObject.Find("Item"));
+	}
+
+	[Fact]
+	public void SaveReloadAndADoorsLevelChangeKeepHealth()
+	{
+		World.Fresh();
+		var ps = Load();
+		var p = P(ps);
+		p.DMG(3);
+		p.AddXP(5);
+		ps.SendMessage("Save");
+		p = P(Load());
+		Assert.Equal(7, p.Health);
+		Assert.Equal(5, p.XP);
+
+		p.DMG(2);
+		var door = At<Door>(p.transform.position);
+		door.SceneName = "Factory Core";
+		door.SpawnPos = new Vector2(3, 0);
+		Host.Frame();
+		Push();
+		Assert.False(door.GetComponent<Collider2D>().enabled);
+		Host.Run(1.1f);
+		p = P(GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>());
+		Assert.Equal(3, p.transform.position.x);
+		Assert.Equal(5, p.Health);
+	}
+
+	[Fact]
+	public void PushTalksToAnNpcWhoseTextTakesControlAndGivesItsItemOnce()
+	{
+		World.Fresh();
+		var ps = Load();
+		var p = P(ps);
+		var tm = Tm();
+		var npc = At<NPC>(p.transform.position);
+		npc.Mugshot = new Texture();
+		npc.Text = new[] { "Hi", "Bye" };
+		npc.GiveItem = npc.HasItemSound = true;
+		npc.ItemVar = "Gift";
+		npc.TextGiveItem = new[] { "Take it" };
+		npc.TextGivenItem = new[] { "Enjoy" };
+		Host.Frame();
+		Host.SetAxis("Vertical1", 1);
+		Host.Run(0.2f);
+		Assert.Contains("Hi", Host.Labels);
+		Assert.Contains(npc.Mugshot, Host.Textures);
+		Assert.False(p.Control);
+		World.Press("Fire1");
+		Assert.Equal(1, tm.TextNum);
+		Assert.Contains("Bye", Host.Labels);
+		World.Press("Fire1");
+		Host.Run(0.1f);
+		Assert.Contains("Take it", Host.Labels);
+		Assert.Equal(1, PlayerPrefs.GetInt("Gift"));
+		Assert.Single(tm.GetComponent<AudioSource>().played);
+		Assert.Contains("Autosaved!", Host.Labels);
+		World.Press("Fire1");
+		Assert.True(p.Control);
+		Assert.DoesNotContain("Take it", Host.Labels);
+
+		// Held since the first push: no second talk until pushed again.
+		Host.Run(0.2f);
+		Assert.DoesNotContain("Enjoy", Host.Labels);
+		Host.SetAxis("Vertical1", 0);
+		Host.Frame();
+		Push();
+		Assert.Contains("Enjoy", Host.Labels);
+		World.Press("Fire1");
+		Assert.Single(tm.GetComponent<AudioSource>().played);
+		Assert.True(p.Control);
+	}
+
+	[Fact]
+	public void RestoreAsksAndOnYesSavesHealsAndRefillsOnNoDoesNothing()
+	{
+		World.Fresh();
+		PlayerPrefs.SetInt("LauncherAmmoMax", 4);
+		var ps = Load();
+		var p = P(ps);
+		var tm = Tm();
+		var r = At<Restore>(p.transform.position);
+		r.Text = "Rest?";
+		r.Health = r.Ammo = true;
+		Host.Frame();
+		p.DMG(4);
+		Push();
+		Assert.Equal(0, tm.Answer);
+		Assert.Contains("Rest?", Host.Labels);
+		Assert.Contains("No", Host.Labels);
+		Assert.False(p.Control);
+		World.Press("Fire1");
+		Host.Frame();
+		Assert.Equal(1, tm.Answer);
+		Assert.Equal(10, p.Health);
+		Assert.Equal(4, p.Missiles);
+		Assert.Equal("Factory Core", PlayerPrefs.GetString("SavedScene"));
+		Assert.True(p.Control);
+
+		PlayerPrefs.SetString("SavedScene", "");
+		p.DMG(4);
+		p.Missiles = 0;
+		Push();
+		Host.SetAxis("Horizontal1", 1);
+		Host.Frame();
+		Host.SetAxis("Horizontal1", 0);
+		World.Press("Fire1");
+		Host.Frame();
+		Assert.Equal(2, tm.Answer);
+		Assert.Equal(6, p.Health);
+		Assert.Equal(0, p.Missiles);
+		Assert.Equal("", PlayerPrefs.GetString("SavedScene"));
+		Assert.True(p.Control);
+	}
+
+	[Fact]
+	public void DontEnableControl2KeepsControlOffAcrossChainedTextsUntilOff()
+	{
+		World.Fresh();
+		var ps = Load();
+		var p = P(ps);
+		var tm = Tm();
+		tm.SendMessage("TextManagerDontEnableControl2");
+		ps.SendMessage("NewText", new[] { "a", "b" });
+		World.Press("Fire1");
+		Assert.Equal(0, tm.TextNum);
+		World.Press("Fire1");
+		Assert.Equal(1, tm.TextNum);
+		ps.SendMessage("NewText", new[] { "c" });
+		Host.Frame();
+		Assert.Equal(0, tm.TextNum);
+		Assert.Contains("c", Host.Labels);
+		World.Press("Fire1");
+		Assert.Empty(Host.Labels);
+		Assert.False(p.Control);
+
+		tm.SendMessage("TextManagerDontEnableControl2Off");
+		ps.SendMessage("NewText", new[] { "d" });
+		Host.Frame();
+		World.Press("Fire1");
+		Assert.True(p.Control);
+	}
+}

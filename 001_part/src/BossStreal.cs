@@ -461,6 +461,7 @@ public class BossStreal : MonoBehaviour
         this.Moving = false;
 
         this.Anim.SetBool("Dead", this.Dead);
+        this.Cutscene.SendMessage("Defeated");
         ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetInteger("Num", 1);
         ((Animator)this.Transforms[6].GetComponent(typeof(Animator))).SetInteger("Num", 1);
 

@@ -131,9 +131,8 @@ public class FightTests
 		blast.Damage = 3;
 		Shot(-1, 0, 0, P | E, Host.Prefab(blast.gameObject)).BroadcastMessage("IOwnYou", p.transform);
 		Host.Run(0.5f);
-		// The shot's 5 and its blast's 3 (a target hit runs Destroy twice, so it may blast twice).
-		int h = foe.Health;
-		Assert.True(h <= 32);
+		// The shot's 5 and its one blast's 3.
+		Assert.Equal(32, foe.Health);
 		Assert.Equal(10, Hp(p));
 		Assert.Equal(10, Hp(p2));
 
@@ -142,7 +141,7 @@ public class FightTests
 		core.AddComponent<Dependant>().theObject = foe.transform;
 		Shot(1, 3, 0, E).BroadcastMessage("IOwnYou", p.transform);
 		Host.Run(0.5f);
-		Assert.Equal(h - 15, foe.Health);
+		Assert.Equal(17, foe.Health);
 		Assert.True(core);
 	}
 

@@ -180,6 +180,8 @@ public class Dangerous : UnityEngine.MonoBehaviour
 							{
 								// Can run before the ignore step, but Unity only destroys the
 								// object at the end of the frame, so the rest still runs.
+								// destroying keeps the check below from destroying it again.
+								destroying = true;
 								this.Destroy();
 							}
 				

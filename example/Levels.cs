@@ -88,7 +88,7 @@ public static class Levels
 		return go;
 	}
 
-	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child ahead of it above the feet.</summary>
+	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child (tagged PlayerColliders, which hazards skip) ahead of it above the feet.</summary>
 	public static GameObject PlayerPrefab(string name)
 	{
 		var go = new GameObject(name);
@@ -96,6 +96,7 @@ public static class Levels
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1);
 		var wall = new GameObject("WallCheck");
+		wall.tag = "PlayerColliders";
 		wall.transform.parent = go.transform;
 		wall.transform.localPosition = new Vector3(0.45f, 0.1f, 0);
 		var wc = wall.AddComponent<BoxCollider2D>();

@@ -8,12 +8,11 @@ public class BossTests
 	static PlayerSpawn ps;
 	static Player P;
 
-	// Factory Core with the player at 0,0 and 99 health (no game over); shots pass its wall check.
+	// Factory Core with the player at 0,0 and 99 health (no game over).
 	static void Lv()
 	{
 		ps = World.Level();
 		P = ps.Player.GetComponent<Player>();
-		P.WallCheck.tag = "PlayerColliders";
 		PlayerPrefs.SetInt("MaxHealth", 99);
 		P.NewItem();
 		P.Heal();

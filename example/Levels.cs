@@ -73,6 +73,14 @@ public static class Levels
 		ps.SFXSource = sfx.transform;
 
 		Box("Floor", new Vector2(0, -1), new Vector2(200, 1));
+		// Spikes to the right: walking into them ends the game, whose "No" leads back to the menu.
+		var spikes = new GameObject("Spikes").AddComponent<Dangerous>();
+		spikes.transform.position = new Vector2(12, -0.3f);
+		spikes.HitDetectPos = spikes.transform;
+		spikes.WhatIsHittable = 1;
+		spikes.HitBoxRange = 0.5f;
+		spikes.Damage = 10;
+		spikes.DestroyOnImpactWithTargets = spikes.DestroyOnImpactWithAnything = false;
 	}
 
 	/// <summary>The "TextManager" object the scripts find by name.</summary>

@@ -389,7 +389,7 @@ public class CutsceneTests
 		Walk();
 		Read(() => c.Block.GetComponent<Collider2D>().enabled);
 		Assert.True(P.Control && P.Bosslock);
-		// No boss sends it: BossStreal.Die ends without telling its cutscene.
+		// As BossStreal.Die sends it; BossTests runs the fight itself.
 		c.SendMessage("Defeated");
 		Assert.False(P.Control);
 		Read(() => PlayerPrefs.GetInt("PitRainhalls") == 5);

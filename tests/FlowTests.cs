@@ -11,7 +11,12 @@ public class FlowTests
 	{
 		World.Fresh();
 		Host.LoadLevel("Splash");
-		Host.Run(6.5f);
+		var splash = GameObject.Find("StartGame").GetComponent<StartGame>();
+		Host.Run(1.9f);
+		Assert.Empty(splash.GetComponent<AudioSource>().played);
+		Host.Run(0.2f);
+		Assert.Equal(splash.CaltaNiaSound, splash.GetComponent<AudioSource>().played.Single());
+		Host.Run(4.4f);
 		Assert.Equal("Splash", Application.loadedLevelName);
 		Host.Run(1);
 		Assert.Equal("Menu", Application.loadedLevelName);

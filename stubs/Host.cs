@@ -70,11 +70,8 @@ namespace UnityEngine
 		// Loads at once: destroys the scene (not the prefabs), runs the builder.
 		public static void LoadLevel(string name)
 		{
-			if (!levels.TryGetValue(name, out var build))
-			{
-				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered");
+			if (!Known(name))
 				return;
-			}
 			foreach (var go in objects.ToArray())
 				if (!go.prefab)
 					Kill(go);
@@ -82,15 +79,21 @@ namespace UnityEngine
 			routines.RemoveAll(c => !Alive(c));
 			Physics2D.touching.Clear();
 			Application.loadedLevelName = name;
-			build();
+			levels[name]();
 		}
 
 		internal static void RequestLevel(string name)
 		{
-			if (levels.ContainsKey(name))
+			if (Known(name))
 				pendingLevel = name;
-			else
+		}
+
+		// An unknown level logs an error and changes nothing.
+		static bool Known(string name)
+		{
+			if (!levels.ContainsKey(name))
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered");
+			return levels.ContainsKey(name);
 		}
 
 		public static void SetAxis(string name, float value) => axes[name] = value;

@@ -74,11 +74,7 @@ public static class Levels
 
 		Box("Floor", new Vector2(0, -1), new Vector2(200, 1));
 		// Spikes to the right: walking into them ends the game, whose "No" leads back to the menu.
-		var spikes = new GameObject("Spikes").AddComponent<Dangerous>();
-		spikes.transform.position = new Vector2(12, -0.3f);
-		spikes.HitDetectPos = spikes.transform;
-		spikes.WhatIsHittable = 1;
-		spikes.HitBoxRange = 0.5f;
+		var spikes = Hazard("Spikes", new Vector2(12, -0.3f), 1, 0.5f);
 		spikes.Damage = 10;
 		spikes.DestroyOnImpactWithTargets = spikes.DestroyOnImpactWithAnything = false;
 	}
@@ -112,6 +108,17 @@ public static class Levels
 		wc.isTrigger = true;
 		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
 		return Host.Prefab(go);
+	}
+
+	/// <summary>A hazard at pos: a Dangerous hitting what is on the layers in mask within range of it.</summary>
+	public static Dangerous Hazard(string name, Vector2 pos, int mask, float range)
+	{
+		var d = new GameObject(name).AddComponent<Dangerous>();
+		d.transform.position = pos;
+		d.HitDetectPos = d.transform;
+		d.WhatIsHittable = mask;
+		d.HitBoxRange = range;
+		return d;
 	}
 
 	/// <summary>A solid box (floor, wall) centred at pos.</summary>

@@ -67,14 +67,7 @@ public class FightTests
 		return e;
 	}
 
-	static Dangerous Hazard(float x, float y, int mask, float range)
-	{
-		var d = Go("Hazard", x, y).AddComponent<Dangerous>();
-		d.HitDetectPos = d.transform;
-		d.WhatIsHittable = mask;
-		d.HitBoxRange = range;
-		return d;
-	}
+	static Dangerous Hazard(float x, float y, int mask, float range) => Levels.Hazard("Hazard", new Vector2(x, y), mask, range);
 
 	// A shot flying dir (Projectile's 0..7), hitting mask, with a small trigger on the shot layer.
 	static GameObject Shot(float x, float y, int dir, int mask, GameObject fx = null)

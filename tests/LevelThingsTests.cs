@@ -32,14 +32,6 @@ public class LevelThingsTests
 		return t;
 	}
 
-	static void Push()
-	{
-		Host.SetAxis("Vertical1", 1);
-		Host.Frame();
-		Host.SetAxis("Vertical1", 0);
-		Host.Frame();
-	}
-
 	// Walks toward x until there or stopped (the wall check stops it in front of a trigger thing).
 	static void Walk(PlayerSpawn ps, float x)
 	{
@@ -77,7 +69,7 @@ public class LevelThingsTests
 		});
 		Host.RegisterLevel("Hall", Levels.FactoryCore);
 		var p = ps.Player.GetComponent<Player>();
-		Push();
+		World.Push();
 		Assert.False(p.Control || Hit(a));
 		Assert.Contains(ps.Fade, Host.Textures);
 		Host.Run(1);
@@ -87,7 +79,7 @@ public class LevelThingsTests
 		Host.Run(1.1f);
 		Assert.DoesNotContain(ps.Fade, Host.Textures);
 
-		Push();
+		World.Push();
 		Assert.Contains(ps.Fade, Host.Textures);
 		Assert.Equal(10, PlayerPrefs.GetInt("Health"));
 		Host.Run(0.9f);
@@ -118,18 +110,18 @@ public class LevelThingsTests
 			a.KeyNum = 2;
 		});
 		PlayerPrefs.SetInt("Key", 1);
-		Push();
+		World.Push();
 		Assert.True(Shows("Locked") && Host.Textures.Contains(m[1]));
 		World.Press("Fire1");
 		Assert.True(a.Locked && b.Locked);
 
 		PlayerPrefs.SetInt("Key", 2);
-		Push();
+		World.Push();
 		Assert.True(Shows("Opened") && Host.Textures.Contains(m[0]));
 		Assert.Equal(1, PlayerPrefs.GetInt("Gate"));
 		Assert.False(a.Locked || b.Locked);
 		World.Press("Fire1");
-		Push();
+		World.Push();
 		Assert.False(Hit(a));
 	}
 
@@ -147,17 +139,17 @@ public class LevelThingsTests
 			e.ItemName = "Empty";
 			e.Text = S("Nothing");
 		});
-		Push();
+		World.Push();
 		Assert.True(Shows("A sword") && Shows("Autosaved!") && Host.Textures.Contains(c.Mugshot));
 		Assert.True(c.GetComponent<Animator>().GetBool("Opened"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Sword"));
 		Assert.Single(Jingle.played);
 		World.Press("Fire1");
-		Push();
+		World.Push();
 		Assert.False(Shows("A sword"));
 
 		Walk(ps, 3);
-		Push();
+		World.Push();
 		Assert.True(Shows("Nothing") && e.GetComponent<Animator>().GetBool("Opened"));
 		Assert.Single(Jingle.played);
 		Assert.True(PlayerPrefs.GetFloat("SpawnX") < 1);
@@ -183,7 +175,7 @@ public class LevelThingsTests
 			m.Text = S("Missiles up");
 		});
 		var p = ps.Player.GetComponent<Player>();
-		Push();
+		World.Push();
 		Assert.True(Shows("Health up") && Shows("Autosaved!"));
 		Assert.Equal(12, p.MaxHealth);
 		Assert.Equal(0, p.MissilesMax);
@@ -191,7 +183,7 @@ public class LevelThingsTests
 		Assert.Single(Jingle.played);
 		World.Press("Fire1");
 		Walk(ps, 3);
-		Push();
+		World.Push();
 		Assert.Equal(2, p.MissilesMax);
 		Assert.Equal(12, PlayerPrefs.GetInt("MaxHealth"));
 
@@ -234,7 +226,7 @@ public class LevelThingsTests
 			n.TextGiveItem = S("Got a gift");
 			n.TextGivenItem = S("Use it well");
 		});
-		Push();
+		World.Push();
 		World.Press("Fire1");
 		Assert.Equal(0, PlayerPrefs.GetInt("Gift"));
 		World.Press("Fire1");
@@ -243,7 +235,7 @@ public class LevelThingsTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Gift"));
 		Assert.Single(Jingle.played);
 		World.Press("Fire1");
-		Push();
+		World.Push();
 		Assert.True(Shows("Use it well"));
 		Assert.Single(Jingle.played);
 	}
@@ -267,11 +259,11 @@ public class LevelThingsTests
 			}
 			a.OtherKeyBlocks = new[] { b.transform, null, null, null };
 		});
-		Push();
+		World.Push();
 		Assert.True(Shows("Locked") && On(a));
 		World.Press("Fire1");
 		PlayerPrefs.SetInt("RedKey", 1);
-		Push();
+		World.Push();
 		Assert.True(Shows("Unlocked"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Red"));
 		Assert.False(On(a) || On(b));
@@ -315,7 +307,7 @@ public class LevelThingsTests
 		for (int i = 0; i < 8; i++)
 		{
 			Walk(ps, 7.5f - 1.5f * order[i]);
-			Push();
+			World.Push();
 			if (i == 0)
 			{
 				Assert.Equal(1, PlayerPrefs.GetInt("Btn3"));
@@ -359,7 +351,7 @@ public class LevelThingsTests
 				st[i + 1] = w.transform;
 			}
 		});
-		Push();
+		World.Push();
 		Assert.Equal(-16, st[0].position.y);
 		Assert.True(!Hit(s[2]) && On(s[2].lights[0]) && !On(s[2].lights[1]));
 		Assert.True(Hit(s[0]) && !On(s[0].lights[0]) && On(s[0].lights[1]));
@@ -388,7 +380,7 @@ public class LevelThingsTests
 			l.Disable = false;
 		});
 		Assert.False(l.GetComponent<Renderer>().enabled || Hit(l));
-		Push();
+		World.Push();
 		Assert.True(l.GetComponent<Renderer>().enabled && Hit(l) && On(w));
 		Load("Room");
 		Assert.False(On(w));

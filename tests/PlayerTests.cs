@@ -13,15 +13,6 @@ public class PlayerTests
 	static Player P(PlayerSpawn ps) => ps.Player.GetComponent<Player>();
 	static TextManager Tm() => GameObject.Find("TextManager").GetComponent<TextManager>();
 
-	// Up for one frame, then let go.
-	static void Push()
-	{
-		Host.SetAxis("Vertical1", 1);
-		Host.Frame();
-		Host.SetAxis("Vertical1", 0);
-		Host.Frame();
-	}
-
 	// A thing with a trigger box at pos.
 	static T At<T>(Vector2 pos) where T : Component
 	{
@@ -32,11 +23,7 @@ public class PlayerTests
 
 	static void Hazard(Vector2 pos, int dmg)
 	{
-		var d = World.Add<Dangerous>("Spikes", pos);
-		d.HitDetectPos = d.transform;
-		d.WhatIsHittable = -1;
-		d.HitBoxRange = 0.5f;
-		d.Damage = dmg;
+		Levels.Hazard("Spikes", pos, -1, 0.5f).Damage = dmg;
 	}
 
 	[Fact]
@@ -135,7 +122,7 @@ public class PlayerTests
 		door.SceneName = "Factory Core";
 		door.SpawnPos = new Vector2(3, 0);
 		Host.Frame();
-		Push();
+		World.Push();
 		Assert.False(door.GetComponent<Collider2D>().enabled);
 		Host.Run(1.1f);
 		p = P(GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>());
@@ -181,7 +168,7 @@ public class PlayerTests
 		Assert.DoesNotContain("Enjoy", Host.Labels);
 		Host.SetAxis("Vertical1", 0);
 		Host.Frame();
-		Push();
+		World.Push();
 		Assert.Contains("Enjoy", Host.Labels);
 		World.Press("Fire1");
 		Assert.Single(tm.GetComponent<AudioSource>().played);
@@ -201,7 +188,7 @@ public class PlayerTests
 		r.Health = r.Ammo = true;
 		Host.Frame();
 		p.DMG(4);
-		Push();
+		World.Push();
 		Assert.Equal(0, tm.Answer);
 		Assert.Contains("Rest?", Host.Labels);
 		Assert.Contains("No", Host.Labels);
@@ -217,7 +204,7 @@ public class PlayerTests
 		PlayerPrefs.SetString("SavedScene", "");
 		p.DMG(4);
 		p.Missiles = 0;
-		Push();
+		World.Push();
 		Host.SetAxis("Horizontal1", 1);
 		Host.Frame();
 		Host.SetAxis("Horizontal1", 0);

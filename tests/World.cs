@@ -30,6 +30,15 @@ static class World
 		Host.Frame();
 	}
 
+	/// <summary>The player's interact push: Vertical1 up for one frame, then let go.</summary>
+	public static void Push()
+	{
+		Host.SetAxis("Vertical1", 1);
+		Host.Frame();
+		Host.SetAxis("Vertical1", 0);
+		Host.Frame();
+	}
+
 	/// <summary>An object with one component at pos, in the running scene.</summary>
 	public static T Add<T>(string name, Vector2 pos) where T : Component
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The three levels the start reaches, built as the scenes held them: only what the scripts look up or
+/// The levels the start reaches, built as the scenes held them: only what the scripts look up or
 /// are handed. Textures and clips are blank placeholders. The tests build the same levels.
 /// </summary>
 public static class Levels
@@ -12,6 +12,8 @@ public static class Levels
 		Host.RegisterLevel("Splash", Splash);
 		Host.RegisterLevel("Menu", Menu);
 		Host.RegisterLevel("Factory Core", FactoryCore);
+		// Both matches (local and online) load "PVPFactory", built as Factory Core is.
+		Host.RegisterLevel("PVPFactory", FactoryCore);
 	}
 
 	public static void Splash()
@@ -34,6 +36,7 @@ public static class Levels
 		m.Skin = new GUISkin();
 		m.Arrow = new Texture();
 		m.MPStuff = Textures(4);
+		m.Version = "v1.0";
 		m.MenuSounds = Clips(3);
 		m.Transforms = new Transform[5];
 		for (int i = 0; i < 5; i++)

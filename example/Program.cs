@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: builds the levels, loads "Splash" and runs the game's frames on the engine stand-in,
 /// driven by lines on standard input: "NAME VALUE" sets an axis, "NAME" presses a button,
-/// "wait SECONDS" runs frames. Prints level loads, what the GUI draws when it changes, and the log.
+/// "wait SECONDS" runs frames, "type N TEXT" types TEXT into the N-th text field. Prints level
+/// loads, what the GUI draws when it changes (labels and text fields), and the log.
 /// </summary>
 public static class Program
 {
@@ -31,7 +32,9 @@ public static class Program
 					Frame();
 				continue;
 			}
-			if (p.Length > 1)
+			if (p[0] == "type" && p.Length > 2)
+				Host.Type(int.Parse(p[1]), line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries)[2]);
+			else if (p.Length > 1)
 				Host.SetAxis(p[0], Number(p[1]));
 			else
 				Host.Press(p[0]);
@@ -55,6 +58,8 @@ public static class Program
 		if (Application.loadedLevelName != level)
 			Print("[level] " + (level = Application.loadedLevelName));
 		var shown = string.Join(" | ", Host.Labels);
+		for (int i = 0; i < Host.Fields.Count; i++)
+			shown += " | field " + i + ": " + Host.Fields[i];
 		var area = GameObject.Find("AreaText");
 		if (area != null && !string.IsNullOrEmpty(area.GetComponent<Text>().text))
 			shown += (shown == "" ? "" : " | ") + "text: " + area.GetComponent<Text>().text;

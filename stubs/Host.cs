@@ -14,15 +14,21 @@ namespace UnityEngine
 		public static readonly List<string> Log = new List<string>();
 		public static readonly List<string> Labels = new List<string>();
 		public static readonly List<Texture> Textures = new List<Texture>();
+		// This frame's labels and textures in the order drawn, and its text fields' texts.
+		public static readonly List<object> Drawn = new List<object>();
+		public static readonly List<string> Fields = new List<string>();
 		public static readonly List<string> RPCs = new List<string>();
 		// The last address Network.Connect was given (no traffic goes there).
 		public static string ConnectedAddress;
 		public static int ConnectedPort;
+		// The port Network.InitializeServer was given.
+		public static int ServerPort;
 		// MasterServer.RegisterHost's type name, game name and comment; null when not registered.
 		public static string[] Registration;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> doomed = new List<Object>();
+		internal static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static HashSet<string> pressed = new HashSet<string>(), down = new HashSet<string>();
 		internal static int frame;
@@ -50,10 +56,14 @@ namespace UnityEngine
 			Log.Clear();
 			Labels.Clear();
 			Textures.Clear();
+			Drawn.Clear();
+			Fields.Clear();
 			RPCs.Clear();
 			Network.Disconnect();
 			ConnectedAddress = null;
 			ConnectedPort = 0;
+			ServerPort = 0;
+			typed.Clear();
 			Registration = null;
 			Physics2D.touching.Clear();
 			Random.Seed(0);
@@ -98,6 +108,8 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) => axes[name] = value;
 		public static void Press(string button) => pressed.Add(button);
+		// The n-th text field drawn (from 0) gets text as its text the next time it is drawn.
+		public static void Type(int n, string text) => typed[n] = text;
 
 		// Takes go (and its children) out of the scene: not updated, not found, only cloned.
 		public static GameObject Prefab(GameObject go)
@@ -124,6 +136,8 @@ namespace UnityEngine
 			pressed = new HashSet<string>();
 			Labels.Clear();
 			Textures.Clear();
+			Drawn.Clear();
+			Fields.Clear();
 			GUI.color = Color.white;
 			foreach (var b in Scripts())
 				if (!b.started && b.enabled && b.addedFrame < frame && Live(b))

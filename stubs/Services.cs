@@ -70,7 +70,11 @@ namespace UnityEngine
 	{
 		public static bool isServer { get; private set; }
 		public static bool isClient { get; private set; }
-		public static void InitializeServer(int connections, int listenPort, bool useNat) => isServer = true;
+		public static void InitializeServer(int connections, int listenPort, bool useNat)
+		{
+			isServer = true;
+			Host.ServerPort = listenPort;
+		}
 
 		// No traffic: records the address and tells the scene OnConnectedToServer.
 		public static void Connect(string IP, int remotePort)
@@ -212,7 +216,7 @@ namespace UnityEngine
 		}
 	}
 
-	// ---- immediate-mode GUI: keeps this frame's labels and textures in Host ----
+	// ---- immediate-mode GUI: keeps this frame's labels, textures and text fields in Host ----
 
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
@@ -242,8 +246,24 @@ namespace UnityEngine
 		public static GUISkin skin;
 		public static Color color = Color.white;
 		public static int depth;
-		public static void Label(Rect position, string text, GUIStyle style) => Host.Labels.Add(text);
-		public static void DrawTexture(Rect position, Texture image) => Host.Textures.Add(image);
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) => Host.Textures.Add(image);
+		public static void Label(Rect position, string text, GUIStyle style)
+		{
+			Host.Labels.Add(text);
+			Host.Drawn.Add(text);
+		}
+		public static void DrawTexture(Rect position, Texture image)
+		{
+			Host.Textures.Add(image);
+			Host.Drawn.Add(image);
+		}
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) => DrawTexture(position, image);
+		// The field's text, or what the host typed into it.
+		public static string TextField(Rect position, string text)
+		{
+			if (Host.typed.Remove(Host.Fields.Count, out var t))
+				text = t;
+			Host.Fields.Add(text);
+			return text;
+		}
 	}
 }

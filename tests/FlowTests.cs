@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -46,13 +45,12 @@ public class FlowTests
 		Assert.Equal(0, PlayerPrefs.GetInt("DoorSpawn"));
 	}
 
-	// The menu keeps its screen, cursor, slots and names private and draws nothing itself.
-	static T F<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	// The row the menu draws its Arrow before.
+	static object Arrowed(Menu m) => Host.Drawn[Host.Drawn.IndexOf(m.Arrow) + 1];
 
 	static Menu OpenMenu(int created)
 	{
 		World.Fresh();
-		Host.RegisterLevel("PVPFactory", Levels.FactoryCore);
 		PlayerPrefs.SetInt("CreatedGame", created);
 		Host.LoadLevel("Menu");
 		Host.Run(3.05f);
@@ -97,6 +95,8 @@ public class FlowTests
 		Nav("f");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Host.Run(0.2f);
+		Assert.Equal(new[] { "v1.0", "New Game", "Load Game", "Multiplayer", "Options", "Quit" }, Host.Labels);
+		Assert.Equal("New Game", Arrowed(GameObject.Find("Menu").GetComponent<Menu>()));
 		Nav("f");
 		Assert.Equal("Factory Core", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetInt("XP"));
@@ -108,6 +108,7 @@ public class FlowTests
 	{
 		var m = OpenMenu(1);
 		var played = m.GetComponent<AudioSource>().played;
+		Assert.Equal("Load Game", Arrowed(m));
 		Nav("f");
 		m.LoadGame();
 		Host.Frame();
@@ -118,6 +119,7 @@ public class FlowTests
 		Host.Run(1);
 		Host.SetAxis("Vertical1", 0);
 		Assert.Equal(3, played.Count(c => c == m.MenuSounds[0]));
+		Assert.Equal("Quit", Arrowed(m));
 		m.Options();
 		m.Multiplayer();
 		Assert.Equal(3, played.Count(c => c == m.MenuSounds[1]));
@@ -157,6 +159,7 @@ public class FlowTests
 		var m = OpenMenu(0);
 		Nav("ddfddfdff");
 		Assert.True(Network.isServer);
+		Assert.Equal(27000, Host.ServerPort);
 		Assert.Equal(new[] { "TypeName", "ServerName", "An awesome server!" }, Host.Registration);
 		Assert.Contains("ServerName", Host.RPCs);
 		Assert.Contains("IAmConnected", Host.RPCs);
@@ -168,7 +171,8 @@ public class FlowTests
 
 		foreach (var n in new[] { "A", "B", "C", "D" })
 			m.IAmConnected(n);
-		Assert.Equal(new[] { "UserName", "A", "B", "C" }, F<string[]>(m, "ConnectedList"));
+		Host.Frame();
+		Assert.Equal(new[] { "v1.0", "Back", "Start Game", "UserName: 0", "A: 0", "B: 0", "C: 0", "D has joined the server!" }, Host.Labels);
 		Assert.Equal(3, Host.RPCs.Count(r => r == "SetPlayer"));
 		Assert.Equal(4, Host.RPCs.Count(r => r == "UpdateNamesRPC"));
 
@@ -187,9 +191,11 @@ public class FlowTests
 	{
 		var m = OpenMenu(0);
 		Nav("ddfddfddfu");
-		typeof(Menu).GetField("theIPaddress", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, "localhost");
-		typeof(Menu).GetField("theport", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, "27015");
+		Host.Type(0, "localhost");
+		Host.Type(1, "27015");
+		Host.Frame();
 		Nav("f");
+		Assert.Equal("localhost", Host.ConnectedAddress);
 		Assert.Equal(27015, Host.ConnectedPort);
 		Assert.Equal("27015", PlayerPrefs.GetString("SavedPort"));
 		Assert.True(Network.isClient);
@@ -197,7 +203,8 @@ public class FlowTests
 		Nav("uf");
 		Assert.False(Network.isClient);
 		m.JoinGame();
-		Assert.Equal(5, F<int>(m, "qo"));
+		Host.Frame();
+		Assert.Equal("Start Game", Host.Labels[2]);
 
 		m.SetPlayer(1, "Other");
 		m.SetPlayer(9, "UserName");
@@ -207,13 +214,12 @@ public class FlowTests
 		m.ServerName("Srv");
 		Assert.Equal("Srv", m.gameName);
 		m.UpdateNamesRPC("H", "Other", "UserName", "None");
-		Assert.Equal(new[] { "H", "Other", "UserName", "None" }, F<string[]>(m, "ConnectedList"));
 		m.ChangeCharacterRPC(1, 2);
 		m.ChangeCharacterRPC(4, 1);
 		m.ChangeCharacterRPC(-1, 1);
 		m.StartServerGameRPC();
 		Nav("l");
-		Assert.Equal(new[] { 0, 2, 2, 0 }, F<int[]>(m, "Char"));
+		Assert.Equal(new[] { "H: 0", "Other: 2", "UserName: 2", "None: 0" }, Host.Labels.Skip(3));
 		Assert.Contains("ChangeCharacterRPC", Host.RPCs);
 
 		m.StartMatchRPC("Factory");

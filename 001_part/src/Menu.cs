@@ -542,6 +542,41 @@ public class Menu : MonoBehaviour
 		Application.LoadLevel("PVP" + lvlname + "");
 	}
 	
+	public void OnGUI()
+	{
+		GUI.skin = Skin;
+		var ourStyle = new GUIStyle("label");
+		ourStyle.fontSize = (int)(Screen.width * 0.02f);
+		GUI.Label (new Rect( (Screen.width * 0.01f), (Screen.height * 0.95f), Screen.width * 1, Screen.height * 1), Version, ourStyle);
+		var rows = new string[][] { new[] { "New Game", "Load Game", "Multiplayer", "Options", "Quit" }, new[] { "Back", "Local", "Online" }, new[] { "Back", "Start Match" }, new[] { "Back", "Host", "Join" }, new[] { "Back", "Start Server" }, new[] { "Back", "Start Game" }, new[] { "Back", "Join" } }[qo];
+		for (int i = 0; i < rows.Length; i++)
+		{
+			if (i == Num)
+			{
+				GUI.DrawTexture (new Rect ((Screen.width * 0.4f), (Screen.height * (0.5f + i * 0.08f)), Screen.width * 0.02f ,Screen.width  *0.02f), Arrow);
+			}
+			GUI.Label (new Rect( (Screen.width * 0.43f), (Screen.height * (0.5f + i * 0.08f)), Screen.width * 1, Screen.height * 1), rows[i], ourStyle);
+		}
+		// The character screen and the lobby show the four slots, each on its MPStuff panel.
+		if (qo == 2 || qo == 5)
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				GUI.DrawTexture (new Rect ((Screen.width * (0.1f + i * 0.2f)), (Screen.height * 0.1f), Screen.width * 0.2f ,Screen.width  *0.1f), MPStuff[i]);
+				GUI.Label (new Rect( (Screen.width * (0.11f + i * 0.2f)), (Screen.height * 0.12f), Screen.width * 1, Screen.height * 1), ConnectedList[i] + ": " + Char[i], ourStyle);
+			}
+		}
+		if (qo == 5)
+		{
+			GUI.Label (new Rect( (Screen.width * 0.1f), (Screen.height * 0.35f), Screen.width * 1, Screen.height * 1), NewestMessage, ourStyle);
+		}
+		if (qo == 6)
+		{
+			theIPaddress = GUI.TextField (new Rect( (Screen.width * 0.43f), (Screen.height * 0.3f), Screen.width * 0.2f, Screen.height * 0.05f), theIPaddress);
+			theport = GUI.TextField (new Rect( (Screen.width * 0.43f), (Screen.height * 0.37f), Screen.width * 0.2f, Screen.height * 0.05f), theport);
+		}
+	}
+	
 	
 	
 }

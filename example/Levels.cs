@@ -92,7 +92,8 @@ public static class Levels
 		return go;
 	}
 
-	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child (tagged PlayerColliders, which hazards skip) ahead of it above the feet.</summary>
+	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child (tagged PlayerColliders, which hazards skip) ahead of it above the feet,
+	/// and its shot: a Dangerous (5 damage, hitting every layer; its owner and Player-tagged ones are spared) with a Projectile, free of gravity.</summary>
 	public static GameObject PlayerPrefab(string name)
 	{
 		var go = new GameObject(name);
@@ -107,6 +108,10 @@ public static class Levels
 		wc.size = new Vector2(0.1f, 0.6f);
 		wc.isTrigger = true;
 		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
+		var shot = Hazard("Shot", new Vector2(0, 0), -1, 0.1f).gameObject;
+		shot.AddComponent<Rigidbody2D>().gravityScale = 0;
+		shot.AddComponent<Projectile>();
+		go.GetComponent<Player>().Shot = Host.Prefab(shot);
 		return Host.Prefab(go);
 	}
 

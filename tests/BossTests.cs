@@ -18,11 +18,13 @@ public class BossTests
 		P.Heal();
 	}
 
+	// Turns text pages: Fire1 on each frame without control (with control it would fire a shot).
 	static void Mash(float s)
 	{
 		for (int i = 0; i < s * 60; i++)
 		{
-			Host.Press("Fire1");
+			if (!P.Control)
+				Host.Press("Fire1");
 			Host.Frame();
 		}
 	}
@@ -326,7 +328,7 @@ public class BossTests
 	public void PitDemonPinsThePlayerFiresFromItsAnchorAndDies()
 	{
 		Lv();
-		var b = Boss<BossPitDemon>(150, -5);
+		var b = Boss<BossPitDemon>(10, -5);
 		b.GetComponent<Rigidbody2D>().isKinematic = true;
 		b.Transforms[0] = ps.transform;
 		b.Transforms[2] = At(1, 0);
@@ -336,8 +338,12 @@ public class BossTests
 		Assert.Equal(RigidbodyConstraints2D.FreezePositionY, P.GetComponent<Rigidbody2D>().constraints);
 		Bar("Pit Demon", b.GUITextures);
 		Assert.NotNull(GameObject.Find("Projectiles(Clone)"));
-		Hit(b, 150);
-		Host.Run(3);
+		// Two of the player's shots, fired to the left.
+		Host.SetAxis("Horizontal1", -1);
+		World.Press("Fire1");
+		Host.SetAxis("Horizontal1", 0);
+		World.Press("Fire1");
+		Host.Run(3.5f);
 		Assert.NotNull(GameObject.Find("DestroyEffect(Clone)"));
 		Assert.False(b);
 	}

@@ -208,9 +208,11 @@ public class FightTests
 		hb.layer = 10;
 		hb.AddComponent<BoxCollider2D>().isTrigger = true;
 		hb.AddComponent<EnemyHitbox>().Enemy = foe.gameObject;
-		Shot(1, 0, 0, E).BroadcastMessage("IOwnYou", p.transform);
+		// The player's own shot, fired right from inside him: it spares him.
+		World.Press("Fire1");
 		Host.Run(0.3f);
 		Assert.Equal(7, foe.Health);
+		Assert.Equal(10, Hp(p));
 
 		hb.SendMessage("DMG", 4);
 		var mat = foe.Sprite.GetComponent<Renderer>().material;

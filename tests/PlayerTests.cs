@@ -153,6 +153,7 @@ public class PlayerTests
 		World.Press("Fire1");
 		Assert.Equal(1, tm.TextNum);
 		Assert.Contains("Bye", Host.Labels);
+		Assert.Null(GameObject.Find("Shot(Clone)"));
 		World.Press("Fire1");
 		Host.Run(0.1f);
 		Assert.Contains("Take it", Host.Labels);

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// The player on the prefab PlayerSpawn instantiates: health, missiles and XP kept in PlayerPrefs,
-/// walking, facing, and interacting with what it stands at by pushing up. Player 2 reads the
+/// walking, facing, firing its shot, and interacting with what it stands at by pushing up. Player 2 reads the
 /// inputs ending in 2 and saves under keys ending in 2.
 /// </summary>
 [System.Serializable]
@@ -14,6 +14,8 @@ public class Player : MonoBehaviour
 	// Radius around the player in which colliders are interacted with.
 	public float InteractRange = 0.5f;
 	public PlayerWallCheck WallCheck;
+	// The shot prefab (a Dangerous with a Projectile) fired with the Fire button.
+	public GameObject Shot;
 	
 	public int Health;
 	public int MaxHealth;
@@ -26,6 +28,7 @@ public class Player : MonoBehaviour
 	
 	string Horizontal = "Horizontal1";
 	string Vertical = "Vertical1";
+	string Fire = "Fire1";
 	string Num = "";
 	bool Pushed;
 	GameObject Playerspawn;
@@ -52,6 +55,7 @@ public class Player : MonoBehaviour
 	{
 		Horizontal = "Horizontal2";
 		Vertical = "Vertical2";
+		Fire = "Fire2";
 		Num = "2";
 	}
 	
@@ -184,5 +188,13 @@ public class Player : MonoBehaviour
 			}
 		}
 		Pushed = up;
+		
+		// The shot is handed over as the enemies hand theirs: owned by the player, flying the way it faces.
+		if (Control && Input.GetButtonDown(Fire))
+		{
+			GameObject theshot = Instantiate(Shot, transform.position, Quaternion.identity) as GameObject;
+			theshot.BroadcastMessage("IOwnYou", transform);
+			theshot.BroadcastMessage("SetDir", FacingRight ? 0 : 1);
+		}
 	}
 }

@@ -16,11 +16,9 @@ public class CutsceneTests
 		return Reload();
 	}
 
-	// Reloads "Cut", entered at its start (x 0), left of every trigger: a spot saved inside a used trigger
-	// would meet it on the first physics step, before Start's Destroy lands at the frame's end.
+	// Reloads "Cut" where the last AutoSave put the player (x 0 before any), often inside a used trigger.
 	static GameObject Reload()
 	{
-		PlayerPrefs.SetFloat("SpawnX", 0);
 		Host.LoadLevel("Cut");
 		Host.Run(0.05f);
 		return GameObject.Find("Cutscene");
@@ -160,6 +158,7 @@ public class CutsceneTests
 		Assert.True(P.Control);
 		Assert.Equal(1, PlayerPrefs.GetInt("BravioCutscene1"));
 		Assert.Null(Reload());
+		Assert.True(P.Control);
 	}
 
 	static void CrazedBot()
@@ -270,6 +269,7 @@ public class CutsceneTests
 		Host.Run(10.5f);
 		Assert.True(p[2].position.y < 5 && p[6].gameObject.activeSelf);
 		Walk("Cutscene5");
+		Host.Frame(); // the lowering's loop ends on the next frame
 		var y = p[2].position.y;
 		Host.Run(1);
 		Assert.Equal(y, p[2].position.y);
@@ -407,6 +407,7 @@ public class CutsceneTests
 		c.Text2 = Pages("b", 15);
 		c.Text3 = Pages("c", 1);
 		c.Text4 = Pages("d", 2);
+		c.TextWin = c.Text5 = Pages("w", 2);
 		var t = c.Transforms = new[] { Go("Oreen", 8), Off(Go("Guard", 6)), Off(Go("Guard2", 7)), Off(Go("Boss", 7)) };
 		c.Anims = new[] { t[0].GetComponent<Animator>(), t[1].GetComponent<Animator>() };
 		Trigger(c, 3);
@@ -415,7 +416,8 @@ public class CutsceneTests
 	[Fact]
 	public void SwampShackSceneMovesItsActorsAndStartsTheBoss()
 	{
-		var t = Load(Shack).GetComponent<CutsceneSwampShack>().Transforms;
+		var c = Load(Shack);
+		var t = c.GetComponent<CutsceneSwampShack>().Transforms;
 		Walk();
 		Read(() => P.Control);
 		Assert.True(t[0].position.x < -2 && !t[0].gameObject.activeSelf);
@@ -423,8 +425,11 @@ public class CutsceneTests
 		Assert.False(t[2]);
 		Assert.True(t[3].gameObject.activeSelf);
 		Assert.True(P.Bosslock);
-		PlayerPrefs.SetInt("SwampShack", 1); // as its Defeated sets after the boss
+		c.SendMessage("Defeated"); // as BossOreen sends it; BossTests runs the fight
+		Read(() => PlayerPrefs.GetInt("SwampShack") == 1);
+		Host.Frame(); // off the 0.1 s beat, so the reload's first frame has a physics step
 		Assert.Null(Reload());
+		Assert.True(P.Control);
 	}
 
 	static void Swamp()
@@ -470,7 +475,7 @@ public class CutsceneTests
 			if (a)
 				Assert.True(a.position.x != x && !a.gameObject.activeSelf);
 			c = Reload()?.GetComponent<Cutsceneswamplands1>();
-			Assert.Null(GameObject.Find(m + "Trigger"));
+			Assert.True(P.Control && !GameObject.Find(m + "Trigger"));
 		}
 		Assert.Null(GameObject.Find("Cutscene45"));
 	}
@@ -496,21 +501,18 @@ public class CutsceneTests
 	public void PitRainhallsFourScenesCountTheirStepAndAreSkippedOncePlayed()
 	{
 		Load(Pit);
+		string[] m = { "Cutscene", "Cutscene2", "Cutscene3", "Cutscene4" };
 		for (int i = 1; i <= 4; i++)
 		{
-			Walk(i == 1 ? "Cutscene" : "Cutscene" + i);
+			Walk(m[i - 1]);
 			Read(() => PlayerPrefs.GetInt("PitRainhalls") == i);
 			Assert.True(P.Control);
-		}
-		Assert.Equal(3, GameObject.Find("SFXSource").GetComponent<AudioSource>().played.Count);
-		string[] gone = { "CutsceneTrigger", "Cutscene", "Cutscene3Trigger", "Cutscene4Trigger", "Cutscene34" };
-		string[] kept = { "Cutscene2Trigger", "Cutscene34", "Cutscene4Trigger", "Cutscene34", "Playerspawn" };
-		for (int v = 1; v <= 5; v++)
-		{
-			PlayerPrefs.SetInt("PitRainhalls", v); // 5: as Streal's Defeated sets
+			Assert.Equal(i > 1 ? 1 : 0, GameObject.Find("SFXSource").GetComponent<AudioSource>().played.Count);
 			Reload();
-			Assert.Null(GameObject.Find(gone[v - 1]));
-			Assert.NotNull(GameObject.Find(kept[v - 1]));
+			Assert.True(P.Control && m.Take(i).All(n => !GameObject.Find(n + "Trigger")));
 		}
+		PlayerPrefs.SetInt("PitRainhalls", 5); // as Streal's Defeated sets
+		Reload();
+		Assert.Null(GameObject.Find("Cutscene34"));
 	}
 }

@@ -126,6 +126,22 @@ public class LevelThingsTests
 	}
 
 	[Fact]
+	public void LockedDoorWithoutLockedTextLetsTheGameGoOn()
+	{
+		Door d = null;
+		var ps = Room(() =>
+		{
+			d = Thing<Door>("Door", 0);
+			d.Locked = true;
+			d.KeyName = "";
+			d.LockedText = S(); // the inspector's defaults
+			d.Mugshots = Levels.Textures(2);
+		});
+		World.Push();
+		Assert.True(d.Locked && ps.Player.GetComponent<Player>().Control);
+	}
+
+	[Fact]
 	public void ChestGivesItsItemOnceAndStaysOpen()
 	{
 		Container c = null, e = null;

@@ -16,13 +16,13 @@ public class CutsceneBottomlessPitRainhalls : MonoBehaviour {
 	public Transform Scene1;
 	public Transform Scene2;
 	public void Start () {
-		// PitRainhalls moves through 1 to 5 as the scenes play; the object with num 0 handles 1
-		// and 2, the one with num 1 handles 3 to 5.
+		// PitRainhalls moves through 1 to 5 as the scenes play, and played scenes are gone on load:
+		// the object with num 0 handles 1 and goes from 2 on, the one with num 1 handles 3 to 5.
 		if (PlayerPrefs.GetInt("PitRainhalls") >= 1 && num == 0) {
 			if (PlayerPrefs.GetInt("PitRainhalls") == 1) {
 				// Only the first scene is removed, so the second one can still trigger.
 				Destroy(Scene1.gameObject);
-				}else if (PlayerPrefs.GetInt("PitRainhalls") == 2) {
+				}else if (PlayerPrefs.GetInt("PitRainhalls") >= 2) {
 				// Both scenes for this object have played, so the whole object goes.
 				Destroy(gameObject);
 				}
@@ -30,6 +30,7 @@ public class CutsceneBottomlessPitRainhalls : MonoBehaviour {
 				if (PlayerPrefs.GetInt("PitRainhalls") == 3) {
 					Destroy(Scene1.gameObject);
 					}else if (PlayerPrefs.GetInt("PitRainhalls") == 4) {
+				Destroy(Scene1.gameObject);
 				Destroy(Scene2.gameObject);
 						}else if (PlayerPrefs.GetInt("PitRainhalls") == 5) {
 				Destroy(gameObject);

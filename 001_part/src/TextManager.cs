@@ -33,7 +33,13 @@ public class TextManager : MonoBehaviour
 	int Select;
 	bool JustOpened;
 	bool DontEnableControl2;
+	GameObject Playerspawn;
 	
+	public void Start()
+	{
+		Playerspawn = GameObject.Find("Playerspawn");
+	}
+	// A text with no pages closes at once, TextNum 0 being its page count.
 	public void NewText(string[] aText)
 	{
 		Text = aText;
@@ -41,6 +47,10 @@ public class TextManager : MonoBehaviour
 		Showing = true;
 		Asking = false;
 		Open();
+		if (Text.Length == 0)
+		{
+			Close();
+		}
 	}
 	public void NewQuestion(string aQuestion)
 	{
@@ -81,7 +91,7 @@ public class TextManager : MonoBehaviour
 		// Fire1 is not read on the frame a text or question arrives, so the press that closed the
 		// last box does not also turn this one.
 		JustOpened = true;
-		GameObject.Find("Playerspawn").SendMessage("DisableControl");
+		Playerspawn.SendMessage("DisableControl");
 	}
 	void Close()
 	{
@@ -89,7 +99,7 @@ public class TextManager : MonoBehaviour
 		Asking = false;
 		if (!DontEnableControl2)
 		{
-			GameObject.Find("Playerspawn").SendMessage("EnableControl");
+			Playerspawn.SendMessage("EnableControl");
 		}
 	}
 	

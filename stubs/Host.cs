@@ -66,6 +66,7 @@ namespace UnityEngine
 			typed.Clear();
 			Registration = null;
 			Physics2D.touching.Clear();
+			Physics2D.apart.Clear();
 			Random.Seed(0);
 			Time.timeScale = 1;
 			Application.loadedLevelName = "";
@@ -104,6 +105,14 @@ namespace UnityEngine
 			if (!levels.ContainsKey(name))
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered");
 			return levels.ContainsKey(name);
+		}
+
+		// The layer collision matrix's setting: colliders on these two layers don't meet (no contact,
+		// no blocking, no trigger callbacks); queries with a layer mask still see them.
+		public static void IgnoreLayerCollision(int layer1, int layer2)
+		{
+			Physics2D.apart.Add((layer1, layer2));
+			Physics2D.apart.Add((layer2, layer1));
 		}
 
 		public static void SetAxis(string name, float value) => axes[name] = value;
@@ -259,7 +268,7 @@ namespace UnityEngine
 				if (kv.Key is Component c && !(c is Transform))
 					for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
 						foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if (Kept(f))
+							if (Kept(f) && (f.IsPublic || Engine(t)))
 								f.SetValue(kv.Value, Copy(f.GetValue(c), map));
 			root.name = src.name + "(Clone)";
 			root.transform.position = position;
@@ -355,7 +364,10 @@ namespace UnityEngine
 				if (m == null)
 					continue;
 				any = true;
-				Result(c, Invoke(c, m, m.GetParameters().Length == 0 ? null : value ?? new object[1]));
+				if (value == null && m.GetParameters().Length == 1)
+					Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": it requires 1 parameter and got none");
+				else
+					Result(c, Invoke(c, m, m.GetParameters().Length == 0 ? null : value));
 			}
 			return any;
 		}
@@ -384,6 +396,11 @@ namespace UnityEngine
 
 		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, bool invoke)
 		{
+			if (!invoke && !owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
 			var c = new Coroutine { e = e, owner = owner, invoke = invoke };
 			routines.Add(c);
 			Step(c);

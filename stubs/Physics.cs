@@ -134,6 +134,10 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		// The layer collision matrix: pairs of layers that don't meet (the host sets them).
+		internal static readonly HashSet<(int, int)> apart = new HashSet<(int, int)>();
+
+		static bool Meet(Collider2D a, Collider2D b) => !apart.Contains((a.gameObject.layer, b.gameObject.layer));
 
 		// Enabled colliders on active scene objects.
 		static List<Collider2D> Colliders()
@@ -172,6 +176,15 @@ namespace UnityEngine
 			return hit;
 		}
 
+		// A collider moves with a Rigidbody2D on its object or above it.
+		static bool Body(Collider2D c)
+		{
+			for (var t = c.transform; t != null; t = t.parent)
+				if (t.GetComponent<Rigidbody2D>() != null)
+					return true;
+			return false;
+		}
+
 		// True when a is b or lies below it, or the other way round: one object tree.
 		static bool Related(GameObject a, GameObject b) => Under(a, b) || Under(b, a);
 		static bool Under(GameObject a, GameObject b)
@@ -198,7 +211,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider2D a = cols[i], b = cols[j];
-					if ((a.isTrigger || b.isTrigger) && !Related(a.gameObject, b.gameObject) && a.At(default(Vector2)).Overlaps(b.At(default(Vector2))))
+					if ((a.isTrigger || b.isTrigger) && (Body(a) || Body(b)) && Meet(a, b) && !Related(a.gameObject, b.gameObject) && a.At(default(Vector2)).Overlaps(b.At(default(Vector2))))
 						now.Add((a, b));
 				}
 			foreach (var (a, b) in now)
@@ -251,7 +264,7 @@ namespace UnityEngine
 		{
 			if (delta.x == 0 && delta.y == 0)
 				return true;
-			var block = solid.Where(s => own.Any(o => o.At(delta).Overlaps(s.At(default(Vector2))) && !o.At(default(Vector2)).Overlaps(s.At(default(Vector2)), 1e-3f))).ToList();
+			var block = solid.Where(s => own.Any(o => Meet(o, s) && o.At(delta).Overlaps(s.At(default(Vector2))) && !o.At(default(Vector2)).Overlaps(s.At(default(Vector2)), 1e-3f))).ToList();
 			float f = 1;
 			if (block.Count > 0)
 			{
@@ -259,7 +272,7 @@ namespace UnityEngine
 				for (int i = 0; i < 14; i++)
 				{
 					float mid = (lo + hi) / 2;
-					if (own.Any(o => block.Any(s => o.At(delta * mid).Overlaps(s.At(default(Vector2))))))
+					if (own.Any(o => block.Any(s => Meet(o, s) && o.At(delta * mid).Overlaps(s.At(default(Vector2))))))
 						hi = mid;
 					else
 						lo = mid;

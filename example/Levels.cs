@@ -7,8 +7,12 @@ using UnityEngine.UI;
 /// </summary>
 public static class Levels
 {
+	/// <summary>Layers: the player's wall check, and the things in a level that are no walls (NPCs, chests, doors, cutscene triggers, pickups); the two don't meet.</summary>
+	public const int WallCheckLayer = 9, ThingLayer = 10;
+
 	public static void Register()
 	{
+		Host.IgnoreLayerCollision(WallCheckLayer, ThingLayer);
 		Host.RegisterLevel("Splash", Splash);
 		Host.RegisterLevel("Menu", Menu);
 		Host.RegisterLevel("Factory Core", FactoryCore);
@@ -96,7 +100,7 @@ public static class Levels
 	}
 
 	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child (tagged PlayerColliders, which hazards skip) ahead of it above the feet,
-	/// and its shot: a Dangerous (5 damage, hitting every layer; its owner and Player-tagged ones are spared) with a Projectile, free of gravity.</summary>
+	/// and its shot: a Dangerous (5 damage, hitting every layer but the things'; its owner and Player-tagged ones are spared) with a Projectile, free of gravity.</summary>
 	public static GameObject PlayerPrefab(string name)
 	{
 		var go = new GameObject(name);
@@ -105,13 +109,14 @@ public static class Levels
 		go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1);
 		var wall = new GameObject("WallCheck");
 		wall.tag = "PlayerColliders";
+		wall.layer = WallCheckLayer;
 		wall.transform.parent = go.transform;
 		wall.transform.localPosition = new Vector3(0.45f, 0.1f, 0);
 		var wc = wall.AddComponent<BoxCollider2D>();
 		wc.size = new Vector2(0.1f, 0.6f);
 		wc.isTrigger = true;
 		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
-		var shot = Hazard("Shot", new Vector2(0, 0), -1, 0.1f).gameObject;
+		var shot = Hazard("Shot", new Vector2(0, 0), ~(1 << ThingLayer), 0.1f).gameObject;
 		shot.AddComponent<Rigidbody2D>().gravityScale = 0;
 		shot.AddComponent<Projectile>();
 		go.GetComponent<Player>().Shot = Host.Prefab(shot);

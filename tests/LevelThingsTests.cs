@@ -20,10 +20,11 @@ public class LevelThingsTests
 		return GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>();
 	}
 
-	// A thing the player pushes up at: a small trigger box on the floor.
+	// A thing the player pushes up at: a small trigger box on the floor, on the layer the wall check doesn't meet.
 	static T Thing<T>(string name, float x) where T : Component
 	{
 		var t = World.Add<T>(name, new Vector2(x, 0));
+		t.gameObject.layer = Levels.ThingLayer;
 		var c = t.gameObject.AddComponent<BoxCollider2D>();
 		c.size = new Vector2(0.5f, 0.5f);
 		c.isTrigger = true;
@@ -32,7 +33,7 @@ public class LevelThingsTests
 		return t;
 	}
 
-	// Walks toward x until there or stopped (the wall check stops it in front of a trigger thing).
+	// Walks toward x until there or stopped.
 	static void Walk(PlayerSpawn ps, float x)
 	{
 		var p = ps.Player.transform;
@@ -52,6 +53,19 @@ public class LevelThingsTests
 	static bool On(Component c) => c.gameObject.activeSelf;
 	static bool Hit(Component c) => c.GetComponent<Collider2D>().enabled;
 	static AudioSource Jingle => GameObject.Find("TextManager").GetComponent<AudioSource>();
+
+	[Fact]
+	public void ThePlayerWalksPastAnNpcAndAChestAndStillStopsAtAWall()
+	{
+		var ps = Room(() =>
+		{
+			Thing<NPC>("Npc", 2);
+			Thing<Container>("Chest", 3);
+			Levels.Box("Wall", new Vector2(5, 0), new Vector2(1, 3));
+		});
+		Walk(ps, 8);
+		Assert.InRange(ps.Player.transform.position.x, 3.5f, 4.5f);
+	}
 
 	[Fact]
 	public void DoorsMoveThePlayerInTheSceneOrLoadTheirScene()

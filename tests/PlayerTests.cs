@@ -13,10 +13,11 @@ public class PlayerTests
 	static Player P(PlayerSpawn ps) => ps.Player.GetComponent<Player>();
 	static TextManager Tm() => GameObject.Find("TextManager").GetComponent<TextManager>();
 
-	// A thing with a trigger box at pos.
+	// A thing with a trigger box at pos, on the layer the wall check doesn't meet.
 	static T At<T>(Vector2 pos) where T : Component
 	{
 		var c = World.Add<T>(typeof(T).Name, pos);
+		c.gameObject.layer = Levels.ThingLayer;
 		c.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
 		return c;
 	}

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class Levels
 {
 	/// <summary>Layers: the player's wall check, and the things in a level that are no walls (NPCs, chests, doors, cutscene triggers, pickups); the two don't meet.</summary>
-	public const int WallCheckLayer = 9, ThingLayer = 10;
+	public const int WallCheckLayer = 11, ThingLayer = 12;
 
 	public static void Register()
 	{

@@ -34,7 +34,7 @@ namespace UnityEngine
 		internal static int frame;
 		internal static double time, fixedTime;
 		internal static float dt;
-		internal static bool inFixed, endPhase;
+		internal static bool inFixed;
 		static string pendingLevel;
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
@@ -167,9 +167,6 @@ namespace UnityEngine
 			Resume();
 			Each("LateUpdate");
 			Each("OnGUI");
-			endPhase = true;
-			try { Resume(); }
-			finally { endPhase = false; }
 			foreach (var o in doomed.ToArray())
 				if (o is GameObject g)
 					Kill(g);
@@ -441,14 +438,9 @@ namespace UnityEngine
 				c.kind = 1;
 				c.until = time + w.seconds;
 			}
-			else if (y is WaitForEndOfFrame)
-			{
-				c.kind = 2;
-				c.frame = endPhase ? frame + 1 : frame;
-			}
 			else if (y is Coroutine other)
 			{
-				c.kind = 3;
+				c.kind = 2;
 				c.wait = other;
 			}
 		}
@@ -459,8 +451,7 @@ namespace UnityEngine
 			{
 				if (!Alive(c))
 					continue;
-				bool ready = endPhase ? c.kind == 2 && c.frame <= frame
-					: c.kind == 0 && c.frame <= frame || c.kind == 1 && time >= c.until - 1e-7 || c.kind == 3 && c.wait.done;
+				bool ready = c.kind == 0 && c.frame <= frame || c.kind == 1 && time >= c.until - 1e-7 || c.kind == 2 && c.wait.done;
 				if (ready)
 					Step(c);
 			}
@@ -485,5 +476,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	// Named only by type (PlayerWallCheck yields typeof(WaitForEndOfFrame)), which waits a frame.
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

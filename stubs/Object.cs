@@ -40,14 +40,13 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal override bool Dead => dead || gameObject == null || gameObject.dead;
 		public Transform transform => gameObject.transform;
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag => gameObject.tag;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public Component GetComponent(string type) => gameObject.GetComponent(type);
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -83,8 +82,8 @@ namespace UnityEngine
 		public Transform transform { get; }
 		public GameObject gameObject => this;
 		public bool activeSelf => activeSelfValue;
-		public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool active { get { return activeSelfValue; } set { SetActive(value); } }
+		internal bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool active { set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -119,10 +118,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName) => Send(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => Send(methodName, new[] { value }, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, null, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => Send(methodName, new[] { value }, options);
 		public void BroadcastMessage(string methodName) => Broadcast(methodName, null, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, object value) => Broadcast(methodName, new[] { value }, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Broadcast(methodName, null, options);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => Broadcast(methodName, new[] { value }, options);
 
 		void Send(string name, object[] value, SendMessageOptions options)
@@ -152,7 +149,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Vector3 lossyScale => up == null ? localScale : Mul(up.lossyScale, localScale);
+		internal Vector3 lossyScale => up == null ? localScale : Mul(up.lossyScale, localScale);
 
 		// World position: the parent's position plus the parent's scale times the local position
 		// (rotation is not applied to positions).

@@ -9,14 +9,13 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		public Vector2 offset;
 		public bool isTrigger;
 
-		// The world shape, moved by shift: the offset follows the lossy scale, sizes its absolute value.
+		// The world shape, moved by shift: sizes follow the lossy scale's absolute value.
 		internal Shape At(Vector2 shift)
 		{
 			Vector3 s = transform.lossyScale, p = transform.position;
-			var sh = new Shape { x = p.x + offset.x * s.x + shift.x, y = p.y + offset.y * s.y + shift.y };
+			var sh = new Shape { x = p.x + shift.x, y = p.y + shift.y };
 			if (this is CircleCollider2D c)
 			{
 				sh.circle = true;
@@ -97,14 +96,13 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public float distance;
-		public static implicit operator bool(RaycastHit2D h) => h.collider != null;
+		internal float distance;
 	}
 
 	public struct RaycastHit { }
 
 	[Flags]
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
+	public enum RigidbodyConstraints2D { FreezePositionY = 2 }
 
 	public class Rigidbody2D : Component
 	{

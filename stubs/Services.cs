@@ -9,11 +9,10 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale { get; set; } = 1;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		// The frame's scaled length; the fixed step inside FixedUpdate.
 		public static float deltaTime => Host.inFixed ? fixedDeltaTime : Host.dt;
 		public static float smoothDeltaTime => Host.dt;
-		public static float time => (float)Host.time;
 	}
 
 	public static class Screen
@@ -51,8 +50,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Host.Log.Add(message + "");
-		public static void LogWarning(object message) => Host.Log.Add(message + "");
 		public static void LogError(object message) => Host.Log.Add(message + "");
 	}
 
@@ -61,7 +58,7 @@ namespace UnityEngine
 
 	// ---- network (local only) ----
 
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+	public enum RPCMode { Others, OthersBuffered, AllBuffered }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RPC : Attribute { }
@@ -97,7 +94,7 @@ namespace UnityEngine
 		// All modes run the method here at once; Others modes reach no peer and go to Host.RPCs.
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered)
+			if (mode == RPCMode.AllBuffered)
 				Host.RunRPC(gameObject, name, args);
 			else
 				Host.RPCs.Add(name);
@@ -134,7 +131,7 @@ namespace UnityEngine
 	{
 		Material mat;
 		public bool enabled { get; set; } = true;
-		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+		public Material material => mat ?? (mat = new Material());
 
 		// Enabled and inside the main camera's view (orthographicSize high, screen aspect wide).
 		public bool isVisible
@@ -197,28 +194,18 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		internal readonly Dictionary<string, float> speeds = new Dictionary<string, float>();
-		string current;
-		public AnimationState this[string name] => new AnimationState(this, name);
-		public void CrossFade(string animation, float fadeLength) => current = animation;
-		public bool IsPlaying(string name) => name == current;
+		public AnimationState this[string name] => new AnimationState();
+		public void CrossFade(string animation, float fadeLength) { }
 	}
 
 	public sealed class AnimationState
 	{
-		readonly Animation owner;
-		readonly string name;
-		internal AnimationState(Animation owner, string name) { this.owner = owner; this.name = name; }
-		public float speed
-		{
-			get { return owner.speeds.TryGetValue(name, out var s) ? s : 1; }
-			set { owner.speeds[name] = value; }
-		}
+		public float speed { set { } }
 	}
 
 	// ---- immediate-mode GUI: keeps this frame's labels, textures and text fields in Host ----
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleAndCrop }
 
 	public class GUISkin : Object { }
 

@@ -38,10 +38,11 @@ public class CutsceneTests
 		return go.transform;
 	}
 
-	// A scene's trigger area at x under the cutscene object, named after its message.
+	// A scene's trigger area at x under the cutscene object, named after its message, on the layer the wall check doesn't meet.
 	static Transform Trigger(Component cut, float x, string msg = "Cutscene")
 	{
 		var t = new GameObject(msg + "Trigger");
+		t.layer = Levels.ThingLayer;
 		t.transform.parent = cut.transform;
 		t.transform.position = new Vector2(x, 0);
 		var b = t.AddComponent<BoxCollider2D>();

@@ -142,13 +142,12 @@ public class LevelThingsTests
 	[Fact]
 	public void LockedDoorWithoutLockedTextLetsTheGameGoOn()
 	{
+		// LockedText is left at the inspector's default: no pages.
 		Door d = null;
 		var ps = Room(() =>
 		{
 			d = Thing<Door>("Door", 0);
 			d.Locked = true;
-			d.KeyName = "";
-			d.LockedText = S(); // the inspector's defaults
 			d.Mugshots = Levels.Textures(2);
 		});
 		World.Push();

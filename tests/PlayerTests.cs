@@ -163,6 +163,7 @@ public class PlayerTests
 		Assert.Contains("Autosaved!", Host.Labels);
 		World.Press("Fire1");
 		Assert.True(p.Control);
+		Assert.Null(GameObject.Find("Shot(Clone)"));
 		Assert.DoesNotContain("Take it", Host.Labels);
 
 		// Held since the first push: no second talk until pushed again.

@@ -33,6 +33,7 @@ public class TextManager : MonoBehaviour
 	int Select;
 	bool JustOpened;
 	bool DontEnableControl2;
+	bool GiveBack;
 	GameObject Playerspawn;
 	
 	public void Start()
@@ -97,10 +98,7 @@ public class TextManager : MonoBehaviour
 	{
 		Showing = false;
 		Asking = false;
-		if (!DontEnableControl2)
-		{
-			Playerspawn.SendMessage("EnableControl");
-		}
+		GiveBack = !DontEnableControl2;
 	}
 	
 	public void Update()
@@ -140,6 +138,13 @@ public class TextManager : MonoBehaviour
 	public void LateUpdate()
 	{
 		JustOpened = false;
+		// Control comes back after every Update, so the Fire1 press that closed the box does not
+		// also fire the player's shot; a box opened since keeps it.
+		if (GiveBack && !Showing && !Asking)
+		{
+			Playerspawn.SendMessage("EnableControl");
+		}
+		GiveBack = false;
 	}
 	
 	public void OnGUI()

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Each boss through its real start, a stretch of its cycle, DMG to 0 and its cutscene's Defeated.</summary>
+/// <summary>Each boss through its real start, a stretch of its cycle, the player's shots to 0 health and its cutscene's Defeated.</summary>
 public class BossTests
 {
 	static PlayerSpawn ps;
@@ -27,6 +27,18 @@ public class BossTests
 				Host.Press("Fire1");
 			Host.Frame();
 		}
+	}
+
+	// The player's shots, fired with Fire1 while turned to the boss, until its health is 0 (bounded).
+	static void Shoot(Component b)
+	{
+		var e = b.GetComponent<Enemy>();
+		for (int i = 0; i < 300 && e.Health > 0; i++)
+		{
+			Host.SetAxis("Horizontal1", b.transform.position.x < P.transform.position.x ? -.1f : .1f);
+			World.Press("Fire1");
+		}
+		Host.SetAxis("Horizontal1", 0);
 	}
 
 	static void Hit(Component c, int n)
@@ -166,7 +178,10 @@ public class BossTests
 		Bar("Mega Slime", b.GUITextures);
 		Host.Run(6.5f);
 		Assert.Equal(P.transform.position.x, b.transform.position.x, 1);
-		Hit(b, 100);
+		// Out from under the slime.
+		Host.SetAxis("Horizontal1", -1);
+		Host.Run(0.5f);
+		Shoot(b);
 		Mash(12);
 		Assert.Equal(1, PlayerPrefs.GetInt("SlimeDefeated"));
 		Assert.True(P.Control);
@@ -203,7 +218,7 @@ public class BossTests
 		Host.Run(5);
 		Assert.NotNull(GameObject.Find("Shockwave(Clone)"));
 		Assert.NotEqual(4, b.transform.position.x);
-		Hit(b, 100);
+		Shoot(b);
 		Mash(12);
 		Assert.Equal(1, PlayerPrefs.GetInt("PiUnlocked"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BravioDefeated"));
@@ -226,7 +241,7 @@ public class BossTests
 		Bar("Crazed Robot", b.GUITextures);
 		Host.Run(4);
 		Assert.Equal(98, P.Health);
-		Hit(b, 200);
+		Shoot(b);
 		Mash(5);
 		Assert.Equal(2, PlayerPrefs.GetInt("Progress"));
 		Assert.NotNull(GameObject.Find("Reward(Clone)"));
@@ -261,7 +276,7 @@ public class BossTests
 		Mash(2);
 		Bar("King Bloodsquid", b.GUITextures);
 		Assert.True(Until(() => P.Health < 99, 10));
-		Hit(b, 300);
+		Shoot(b);
 		Mash(20);
 		Assert.Equal(1, PlayerPrefs.GetInt("BloodsquidDefeated"));
 		Assert.Equal(c.Center.position.x, P.transform.position.x, 1);
@@ -285,7 +300,7 @@ public class BossTests
 		Bar("Oreen", b.GUITextures);
 		Assert.True(Until(() => GameObject.Find("Projectile(Clone)"), 2));
 		Assert.Equal(1, GameObject.Find("Projectile(Clone)").GetComponent<Projectile>().MoveDir);
-		Hit(b, 90);
+		Shoot(b);
 		Mash(6);
 		Assert.Equal(1, PlayerPrefs.GetInt("SwampShack"));
 		Assert.False(b || P.Bosslock);
@@ -318,7 +333,7 @@ public class BossTests
 		Bar("Phantom Defender", b.GUITextures);
 		Assert.True(Until(() => GameObject.Find("Enemies(Clone)"), 20));
 		Assert.NotEqual(4, b.transform.position.x);
-		Hit(b, 300);
+		Shoot(b);
 		Mash(12);
 		Assert.Equal(2, PlayerPrefs.GetInt("Castle"));
 		Assert.False(b || P.Bosslock);
@@ -375,13 +390,16 @@ public class BossTests
 		t[4].position = new Vector2(-6, 0);
 		Assert.True(Until(() => P.Health < 99, 8));
 		Assert.True(b.transform.position.x < -5);
-		Hit(sh.transform, 10);
+		Shoot(sh.transform);
 		Host.Run(2.6f);
 		Assert.True(b.GetComponent<Collider2D>().enabled);
 		Assert.DoesNotContain("Shell", Host.Labels);
-		Hit(b, 100);
-		Mash(6);
+		Shoot(b);
+		Mash(1);
+		Assert.False(P.Control);
+		Mash(5);
 		Assert.Equal(5, PlayerPrefs.GetInt("PitRainhalls"));
-		Assert.False(b || P.Bosslock);
+		Assert.True(P.Control);
+		Assert.False(b || P.Bosslock || c.Block.GetComponent<Collider2D>().enabled);
 	}
 }

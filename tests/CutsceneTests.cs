@@ -200,7 +200,8 @@ public class CutsceneTests
 		c.Text2 = Pages("b", 5);
 		c.Text3 = Pages("c", 8);
 		c.Text4 = Pages("d", 22);
-		c.Yohn = Go("Yohn", 10);
+		c.Yohn = Go("Yohn", 10, 0);
+		c.Yohn.gameObject.tag = "Enemy";
 		var e = c.Yohn.gameObject.AddComponent<Enemy>();
 		e.Health = 4;
 		e.DestroyOnDeath = false;
@@ -224,7 +225,7 @@ public class CutsceneTests
 		Host.Run(0.5f);
 		Assert.NotNull(GameObject.Find("Shot(Clone)"));
 		Assert.Contains("Yohn", Host.Labels);
-		c.Yohn.SendMessage("DMG", 4); // the player's shots
+		// Fire1 fires the player's shots at Yohn until he falls, then turns the pages.
 		Read(() => PlayerPrefs.GetInt("Camp") == 1);
 		Assert.True(c.Xander.position.x > 5);
 		Assert.False(c.Guns[2].gameObject.activeSelf);
@@ -390,12 +391,7 @@ public class CutsceneTests
 		Walk();
 		Read(() => c.Block.GetComponent<Collider2D>().enabled);
 		Assert.True(P.Control && P.Bosslock);
-		// As BossStreal.Die sends it; BossTests runs the fight itself.
-		c.SendMessage("Defeated");
-		Assert.False(P.Control);
-		Read(() => PlayerPrefs.GetInt("PitRainhalls") == 5);
-		Assert.True(P.Control && !P.Bosslock);
-		Assert.False(c.Block.GetComponent<Collider2D>().enabled);
+		PlayerPrefs.SetInt("PitRainhalls", 5); // as its Defeated sets after the boss
 		Assert.Null(Reload());
 	}
 

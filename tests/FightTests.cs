@@ -481,17 +481,4 @@ public class FightTests
 		Assert.Equal(0, rb.velocity.x);
 		Assert.InRange(rb.velocity.y, 1, 2);
 	}
-
-	[Fact]
-	public void WallCheckHoldsThePlayerAtAWallAndLetsHimTurnAway()
-	{
-		var p = Level();
-		Levels.Box("Wall", new Vector2(2, 0), new Vector2(1, 3));
-		Host.SetAxis("Horizontal1", 1);
-		Host.Run(1);
-		Assert.Equal(0, p.GetComponent<Rigidbody2D>().velocity.x);
-		Host.SetAxis("Horizontal1", -1);
-		Host.Run(0.3f);
-		Assert.True(p.transform.position.x < 0.5f);
-	}
 }

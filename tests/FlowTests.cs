@@ -281,9 +281,9 @@ public class FlowTests
 		PlayerPrefs.SetString("SavedScene", "Factory Core");
 		Host.Run(1.1f);
 		Assert.DoesNotContain(ps.Fade, Host.Textures);
-		ps.Player.SendMessage("DMG", 4);
-		ps.Player.SendMessage("DMG", 6);
-		Host.Run(1.5f);
+		// Into the spikes at x 12.
+		Host.SetAxis("Horizontal1", 1);
+		Host.Run(4);
 		Assert.Contains(ps.Fade, Host.Textures);
 		Host.Run(1.6f);
 		Assert.Same(ps.GameOverMusic[0], ps.GetComponent<AudioSource>().clip);
@@ -297,9 +297,8 @@ public class FlowTests
 		World.Press("Fire1");
 		Assert.True(ps == null);
 
-		Host.Run(0.1f);
-		PS().Player.SendMessage("DMG", 99);
 		Host.SetAxis("Horizontal1", 1);
+		Host.Run(2.5f);
 		World.Press("Fire1");
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}

@@ -80,6 +80,10 @@ public class LevelThingsTests
 			var b = Thing<Door>("DoorB", 6);
 			b.SceneName = "Hall";
 			b.SpawnPos = new Vector2(3.7f, 2);
+			// Spikes at DoorB hurt the player once as he arrives.
+			var h = Levels.Hazard("Spikes", new Vector2(6, 0), -1, 0.5f);
+			h.Damage = 3;
+			h.DestroyOnImpactWithAnything = false;
 		});
 		Host.RegisterLevel("Hall", Levels.FactoryCore);
 		var p = ps.Player.GetComponent<Player>();
@@ -95,12 +99,14 @@ public class LevelThingsTests
 
 		World.Push();
 		Assert.Contains(ps.Fade, Host.Textures);
-		Assert.Equal(10, PlayerPrefs.GetInt("Health"));
+		Assert.Equal(7, PlayerPrefs.GetInt("Health"));
 		Host.Run(0.9f);
 		Assert.Equal("Room", Application.loadedLevelName);
 		Host.Run(0.2f);
 		Assert.Equal("Hall", Application.loadedLevelName);
-		Assert.Equal(3, GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>().Player.transform.position.x);
+		p = GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>().Player.GetComponent<Player>();
+		Assert.Equal(3, p.transform.position.x);
+		Assert.Equal(7, p.Health);
 	}
 
 	[Fact]
@@ -226,7 +232,12 @@ public class LevelThingsTests
 	{
 		var ps = Room(() =>
 		{
+			// A saved game: health 8 of 10, missiles 0 of 4.
+			PlayerPrefs.SetInt("Health", 8);
+			PlayerPrefs.SetInt("LauncherAmmoMax", 4);
 			var a = World.Add<Item>("Orb", new Vector2(3, -0.3f));
+			a.Health = 5;
+			a.Missiles = 10;
 			a.XP = 5;
 			a.TargetLayers = -1;
 			a.Effect = Host.Prefab(new GameObject("Spark"));
@@ -237,36 +248,13 @@ public class LevelThingsTests
 		// The orb has touched the (untagged) floor since the start.
 		Assert.NotNull(GameObject.Find("Orb"));
 		Walk(ps, 3);
-		Assert.Equal(5, ps.Player.GetComponent<Player>().XP);
+		var p = ps.Player.GetComponent<Player>();
+		Assert.Equal(10, p.Health);
+		Assert.Equal(4, p.Missiles);
+		Assert.Equal(5, p.XP);
 		Assert.Null(GameObject.Find("Orb"));
 		Assert.Equal(new Vector3(3, -0.3f, 0), GameObject.Find("Spark(Clone)").transform.position);
 		Assert.NotNull(GameObject.Find("Far"));
-	}
-
-	[Fact]
-	public void NpcGivesItsItemAfterTheLastPageOnlyOnce()
-	{
-		Room(() =>
-		{
-			var n = Thing<NPC>("Npc", 0);
-			n.Text = S("Hi", "Take this");
-			n.GiveItem = n.HasItemSound = true;
-			n.ItemVar = "Gift";
-			n.TextGiveItem = S("Got a gift");
-			n.TextGivenItem = S("Use it well");
-		});
-		World.Push();
-		World.Press("Fire1");
-		Assert.Equal(0, PlayerPrefs.GetInt("Gift"));
-		World.Press("Fire1");
-		Host.Frame();
-		Assert.True(Shows("Got a gift") && Shows("Autosaved!"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Gift"));
-		Assert.Single(Jingle.played);
-		World.Press("Fire1");
-		World.Push();
-		Assert.True(Shows("Use it well"));
-		Assert.Single(Jingle.played);
 	}
 
 	[Fact]

@@ -56,6 +56,9 @@ public class PlayerTests
 		Assert.True(p2.FacingRight);
 		Assert.InRange(p2.transform.position.x, 1.5f, 2.1f);
 		Assert.Equal(0, p2.GetComponent<Rigidbody2D>().velocity.x);
+		Host.SetAxis("Horizontal2", -1);
+		Host.Run(0.3f);
+		Assert.True(p2.transform.position.x < 1);
 	}
 
 	[Fact]
@@ -76,33 +79,6 @@ public class PlayerTests
 		Host.Run(0.1f);
 		Assert.Equal(0, p.Health);
 		Assert.Contains("GAME OVER", Host.Labels);
-		Host.Run(3.1f);
-		Assert.Same(ps.GameOverMusic[0], ps.GetComponent<AudioSource>().clip);
-	}
-
-	[Fact]
-	public void WalkingIntoAnItemRefillsUpToTheMaximaNewItemRead()
-	{
-		World.Fresh();
-		PlayerPrefs.SetInt("LauncherAmmoMax", 4);
-		PlayerPrefs.SetInt("Health", 8);
-		PlayerPrefs.SetInt("Missiles", 1);
-		var ps = Load();
-		var p = P(ps);
-		Assert.Equal(8, p.Health);
-		PlayerPrefs.SetInt("MaxHealth", 12);
-		ps.SendMessage("NewItem");
-		var item = World.Add<Item>("Item", new Vector2(2, 0));
-		item.TargetLayers = -1;
-		item.Health = 5;
-		item.Missiles = 10;
-		item.XP = 3;
-		Host.SetAxis("Horizontal1", 1);
-		Host.Run(1);
-		Assert.Equal(12, p.Health);
-		Assert.Equal(4, p.Missiles);
-		Assert.Equal(3, p.XP);
-		Assert.Null(GameObject.Find("Item"));
 	}
 
 	[Fact]
@@ -111,24 +87,15 @@ public class PlayerTests
 		World.Fresh();
 		var ps = Load();
 		var p = P(ps);
-		p.DMG(3);
-		p.AddXP(5);
+		Hazard(p.transform.position, 3);
+		var orb = World.Add<Item>("Orb", p.transform.position);
+		orb.XP = 5;
+		orb.TargetLayers = -1;
+		Host.Run(0.1f);
 		ps.SendMessage("Save");
 		p = P(Load());
 		Assert.Equal(7, p.Health);
 		Assert.Equal(5, p.XP);
-
-		p.DMG(2);
-		var door = At<Door>(p.transform.position);
-		door.SceneName = "Factory Core";
-		door.SpawnPos = new Vector2(3, 0);
-		Host.Frame();
-		World.Push();
-		Assert.False(door.GetComponent<Collider2D>().enabled);
-		Host.Run(1.1f);
-		p = P(GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>());
-		Assert.Equal(3, p.transform.position.x);
-		Assert.Equal(5, p.Health);
 	}
 
 	[Fact]
@@ -152,8 +119,10 @@ public class PlayerTests
 		Assert.Contains(npc.Mugshot, Host.Textures);
 		Assert.False(p.Control);
 		World.Press("Fire1");
+		Host.Run(0.1f);
 		Assert.Equal(1, tm.TextNum);
 		Assert.Contains("Bye", Host.Labels);
+		Assert.Equal(0, PlayerPrefs.GetInt("Gift"));
 		Assert.Null(GameObject.Find("Shot(Clone)"));
 		World.Press("Fire1");
 		Host.Run(0.1f);
@@ -189,8 +158,8 @@ public class PlayerTests
 		var r = At<Restore>(p.transform.position);
 		r.Text = "Rest?";
 		r.Health = r.Ammo = true;
-		Host.Frame();
-		p.DMG(4);
+		Hazard(p.transform.position, 4);
+		Host.Run(0.1f);
 		World.Push();
 		Assert.Equal(0, tm.Answer);
 		Assert.Contains("Rest?", Host.Labels);
@@ -205,7 +174,8 @@ public class PlayerTests
 		Assert.True(p.Control);
 
 		PlayerPrefs.SetString("SavedScene", "");
-		p.DMG(4);
+		Hazard(p.transform.position, 4);
+		Host.Run(0.1f);
 		p.Missiles = 0;
 		World.Push();
 		Host.SetAxis("Horizontal1", 1);

@@ -82,7 +82,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void SaveReloadAndADoorsLevelChangeKeepHealth()
+	public void SaveAndAReloadOfTheLevelKeepThePlayersHealthAndXP()
 	{
 		World.Fresh();
 		var ps = Load();

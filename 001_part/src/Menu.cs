@@ -542,13 +542,16 @@ public class Menu : MonoBehaviour
 		Application.LoadLevel("PVP" + lvlname + "");
 	}
 	
+	// Each screen's rows (qo 0..6), as Update's Fire1 branches use them.
+	static readonly string[][] Rows = { new[] { "New Game", "Load Game", "Multiplayer", "Options", "Quit" }, new[] { "Back", "Local", "Online" }, new[] { "Back", "Start Match" }, new[] { "Back", "Host", "Join" }, new[] { "Back", "Start Server" }, new[] { "Back", "Start Game" }, new[] { "Back", "Join" } };
+	
 	public void OnGUI()
 	{
 		GUI.skin = Skin;
 		var ourStyle = new GUIStyle("label");
 		ourStyle.fontSize = (int)(Screen.width * 0.02f);
 		GUI.Label (new Rect( (Screen.width * 0.01f), (Screen.height * 0.95f), Screen.width * 1, Screen.height * 1), Version, ourStyle);
-		var rows = new string[][] { new[] { "New Game", "Load Game", "Multiplayer", "Options", "Quit" }, new[] { "Back", "Local", "Online" }, new[] { "Back", "Start Match" }, new[] { "Back", "Host", "Join" }, new[] { "Back", "Start Server" }, new[] { "Back", "Start Game" }, new[] { "Back", "Join" } }[qo];
+		var rows = Rows[qo];
 		for (int i = 0; i < rows.Length; i++)
 		{
 			if (i == Num)

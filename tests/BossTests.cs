@@ -169,6 +169,7 @@ public class BossTests
 		var c = Cut<CutsceneSlime>();
 		c.Bot = b.transform;
 		b.Cutscene = c.transform;
+		c.Text2 = new[] { "t1", "t2", "t3", "t4" };
 		Fill(c, true);
 		Host.Frame();
 		Assert.DoesNotContain("Mega Slime", Host.Labels);
@@ -182,7 +183,12 @@ public class BossTests
 		Host.SetAxis("Horizontal1", -1);
 		Host.Run(0.5f);
 		Shoot(b);
-		Mash(12);
+		// Text2's last page closes into the fade: no control until Wyrms is gone and the screen is back.
+		Assert.True(Until(() => { if (!P.Control) Host.Press("Fire1"); return Host.Labels.Contains("t4"); }, 12));
+		World.Press("Fire1");
+		Assert.False(Until(() => P.Control, 2.9f));
+		Assert.False(c.Wyrms);
+		Mash(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("SlimeDefeated"));
 		Assert.True(P.Control);
 		Assert.False(b || c.Wyrms || P.Bosslock);

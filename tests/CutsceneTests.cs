@@ -248,8 +248,9 @@ public class CutsceneTests
 		p[2].parent = c.transform;
 		p[3] = Go("P3", 20, 4.5f);
 		p[6] = Off(Go("P6"));
+		// Up to x 11: the spikes lie at 12.
 		for (int i = 1; i <= 6; i++)
-			Trigger(c, 2 * i, i == 1 ? "Cutscene" : "Cutscene" + i);
+			Trigger(c, 2 * i - 1, i == 1 ? "Cutscene" : "Cutscene" + i);
 	}
 
 	[Fact]

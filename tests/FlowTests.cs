@@ -318,6 +318,8 @@ public class FlowTests
 		Host.Run(0.5f);
 		Host.SetAxis("Horizontal1", 0);
 		Assert.Equal(x, ps.Player.transform.position.x);
+		World.Press("Fire1");
+		Assert.Null(GameObject.Find("Shot(Clone)"));
 
 		ps.BossLock(true);
 		World.Press("CharacterSwitch");

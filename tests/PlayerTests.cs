@@ -62,7 +62,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void HazardHurtsThePlayerAndAtZeroHealthTheGameOverStarts()
+	public void HazardHurtsThePlayerAndAtZeroHealthTheGameOverStartsWithTheBodyStill()
 	{
 		World.Fresh();
 		var ps = Load();
@@ -79,6 +79,11 @@ public class PlayerTests
 		Host.Run(0.1f);
 		Assert.Equal(0, p.Health);
 		Assert.Contains("GAME OVER", Host.Labels);
+		// Choosing on the game-over screen leaves the body where it fell.
+		var x = p.transform.position.x;
+		Host.SetAxis("Horizontal1", -1);
+		Host.Run(0.5f);
+		Assert.Equal(x, p.transform.position.x);
 	}
 
 	[Fact]

@@ -31,6 +31,7 @@ public class Player : MonoBehaviour
 	string Fire = "Fire1";
 	string Num = "";
 	bool Pushed;
+	bool HadControl = true;
 	GameObject Playerspawn;
 	
 	public void Start()
@@ -148,9 +149,10 @@ public class Player : MonoBehaviour
 	
 	public void Update()
 	{
-		// Without control the player stands still.
+		// Without control, dead or paused, the player stands still and does not act.
+		bool acts = Control && Health > 0 && Time.timeScale > 0;
 		float move = 0;
-		if (Control)
+		if (acts)
 		{
 			move = Input.GetAxis(Horizontal);
 		}
@@ -172,7 +174,7 @@ public class Player : MonoBehaviour
 		
 		// One push up interacts once; holding it through a text does not interact again.
 		bool up = Input.GetAxis(Vertical) > 0.5f;
-		if (up && !Pushed && Control)
+		if (up && !Pushed && acts)
 		{
 			Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, InteractRange, -1);
 			for (int i = 0; i < hits.Length; i++)
@@ -190,11 +192,13 @@ public class Player : MonoBehaviour
 		Pushed = up;
 		
 		// The shot is handed over as the enemies hand theirs: owned by the player, flying the way it faces.
-		if (Control && Input.GetButtonDown(Fire))
+		// The press that closed a text, on the frame control came back, does not also fire.
+		if (acts && HadControl && Input.GetButtonDown(Fire))
 		{
 			GameObject theshot = Instantiate(Shot, transform.position, Quaternion.identity) as GameObject;
 			theshot.BroadcastMessage("IOwnYou", transform);
 			theshot.BroadcastMessage("SetDir", FacingRight ? 0 : 1);
 		}
+		HadControl = acts;
 	}
 }

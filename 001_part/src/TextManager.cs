@@ -33,7 +33,6 @@ public class TextManager : MonoBehaviour
 	int Select;
 	bool JustOpened;
 	bool DontEnableControl2;
-	bool GiveBack;
 	GameObject Playerspawn;
 	
 	public void Start()
@@ -98,7 +97,10 @@ public class TextManager : MonoBehaviour
 	{
 		Showing = false;
 		Asking = false;
-		GiveBack = !DontEnableControl2;
+		if (!DontEnableControl2)
+		{
+			Playerspawn.SendMessage("EnableControl");
+		}
 	}
 	
 	public void Update()
@@ -138,13 +140,6 @@ public class TextManager : MonoBehaviour
 	public void LateUpdate()
 	{
 		JustOpened = false;
-		// Control comes back after every Update, so the Fire1 press that closed the box does not
-		// also fire the player's shot; a box opened since keeps it.
-		if (GiveBack && !Showing && !Asking)
-		{
-			Playerspawn.SendMessage("EnableControl");
-		}
-		GiveBack = false;
 	}
 	
 	public void OnGUI()

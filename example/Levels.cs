@@ -38,7 +38,7 @@ public static class Levels
 		go.AddComponent<NetworkView>();
 		var m = go.AddComponent<global::Menu>();
 		m.Skin = new GUISkin();
-		m.Arrow = new Texture();
+		m.Arrow = new Texture { name = "Arrow" };
 		m.MPStuff = Textures(4);
 		m.Version = "v1.0";
 		m.MenuSounds = Clips(3);
@@ -100,7 +100,7 @@ public static class Levels
 	}
 
 	/// <summary>A player prefab: tagged "Player", Player, Rigidbody2D, a 0.8 x 1 box, a wall-check child (tagged PlayerColliders, which hazards skip) ahead of it above the feet,
-	/// and its shot: a Dangerous (5 damage, hitting every layer but the things'; its owner and Player-tagged ones are spared) with a Projectile, free of gravity, and a blank sprite.</summary>
+	/// and its shot: a Dangerous (5 damage, hitting every layer but the things'; its owner and Player-tagged ones are spared) with a Projectile, free of gravity, a small trigger circle (so other hazards find it) and a blank sprite.</summary>
 	public static GameObject PlayerPrefab(string name)
 	{
 		var go = new GameObject(name);
@@ -118,6 +118,9 @@ public static class Levels
 		go.AddComponent<Player>().WallCheck = wall.AddComponent<PlayerWallCheck>();
 		var shot = Hazard("Shot", new Vector2(0, 0), ~(1 << ThingLayer), 0.1f).gameObject;
 		shot.AddComponent<Rigidbody2D>().gravityScale = 0;
+		var hit = shot.AddComponent<CircleCollider2D>();
+		hit.radius = 0.1f;
+		hit.isTrigger = true;
 		shot.AddComponent<SpriteRenderer>();
 		shot.AddComponent<Projectile>();
 		go.GetComponent<Player>().Shot = Host.Prefab(shot);

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,7 +8,8 @@ using UnityEngine.UI;
 /// The start: builds the levels, loads "Splash" and runs the game's frames on the engine stand-in,
 /// driven by lines on standard input: "NAME VALUE" sets an axis, "NAME" presses a button,
 /// "wait SECONDS" runs frames, "type N TEXT" types TEXT into the N-th text field. Prints level
-/// loads, what the GUI draws when it changes (labels and text fields), and the log.
+/// loads, what the GUI draws when it changes (labels, the menu's arrow and text fields), and the
+/// log, where a script's exception shows as an error and the game goes on.
 /// </summary>
 public static class Program
 {
@@ -17,6 +19,7 @@ public static class Program
 	public static void Main()
 	{
 		Levels.Register();
+		Host.LogExceptions = true;
 		Host.LoadLevel("Splash");
 		Frame();
 		string line;
@@ -57,7 +60,8 @@ public static class Program
 			Print("[log] " + Host.Log[logged]);
 		if (Application.loadedLevelName != level)
 			Print("[level] " + (level = Application.loadedLevelName));
-		var shown = string.Join(" | ", Host.Labels);
+		// Labels in draw order, a named texture (the menu's arrow) as [name] where it is drawn.
+		var shown = string.Join(" | ", Host.Drawn.Where(d => !(d is Texture t) || t.name != null).Select(d => d is Texture t ? "[" + t.name + "]" : d));
 		for (int i = 0; i < Host.Fields.Count; i++)
 			shown += " | field " + i + ": " + Host.Fields[i];
 		var area = GameObject.Find("AreaText");

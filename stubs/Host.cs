@@ -11,6 +11,9 @@ namespace UnityEngine
 	public static class Host
 	{
 		public static bool Quit;
+		// Set by the start: a script's exception is logged as an error and the game goes on, as in
+		// the engine. Off (as Reset leaves it), the exception reaches the caller, so a test fails.
+		public static bool LogExceptions;
 		public static readonly List<string> Log = new List<string>();
 		public static readonly List<string> Labels = new List<string>();
 		public static readonly List<Texture> Textures = new List<Texture>();
@@ -71,6 +74,7 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Application.loadedLevelName = "";
 			Quit = false;
+			LogExceptions = false;
 			frame = 0;
 			time = fixedTime = 0;
 			dt = 0;
@@ -331,8 +335,13 @@ namespace UnityEngine
 			return methods[(type, name)] = l.ToArray();
 		}
 
-		static object Invoke(object target, MethodInfo m, object[] args) =>
-			m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+		static object Invoke(object target, MethodInfo m, object[] args)
+		{
+			try { return m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null); }
+			catch (Exception x) when (LogExceptions) { LogException(x); return null; }
+		}
+
+		static void LogException(Exception x) => Debug.LogError(x.GetType().Name + ": " + x.Message);
 
 		static object Call(Component c, string name)
 		{
@@ -424,7 +433,7 @@ namespace UnityEngine
 		{
 			bool more;
 			try { more = c.e.MoveNext(); }
-			catch { c.done = true; throw; }
+			catch (Exception x) { c.done = true; if (!LogExceptions) throw; LogException(x); return; }
 			if (!more)
 			{
 				c.done = true;

@@ -98,20 +98,21 @@ public class FightTests
 	}
 
 	[Fact]
-	public void ReflectedShotSparesItsNewOwnerAndHitsItsShooterDouble()
+	public void PlayersShotTurnedByAFoesReflectorBecomesTheFoesAndHitsThePlayerDouble()
 	{
 		var p = Level();
 		var foe = Foe(6, 0);
-		var shot = Shot(5.8f, 0, 1, P | E);
-		shot.BroadcastMessage("IOwnYou", foe.transform);
-		var sword = Hazard(1.5f, 0, S, 0.5f);
-		sword.Reflective = true;
-		sword.DestroyOnImpactWithTargets = sword.DestroyOnImpactWithAnything = false;
-		sword.SendMessage("IOwnYou", p.transform);
-		Host.Run(1.5f);
+		var shield = Hazard(3, 0, G, 0.3f);
+		shield.Reflective = true;
+		shield.DestroyOnImpactWithTargets = shield.DestroyOnImpactWithAnything = false;
+		shield.SendMessage("IOwnYou", foe.transform);
+		World.Press("Fire1");
+		var shot = GameObject.Find("Shot(Clone)");
+		Host.Run(1.3f);
 		Assert.False(shot);
-		Assert.Equal(10, foe.Health);
-		Assert.Equal(10, Hp(p));
+		Assert.Equal(20, foe.Health);
+		// No longer the player's: it hits him with its 5, doubled.
+		Assert.Equal(0, Hp(p));
 	}
 
 	[Fact]

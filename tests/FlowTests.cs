@@ -191,7 +191,15 @@ public class FlowTests
 	{
 		var m = OpenMenu(0);
 		Nav("ddfddfddfu");
+		// As the start runs it: a port that is not a number is logged, no connect, still the join screen.
+		Host.LogExceptions = true;
 		Host.Type(0, "localhost");
+		Host.Type(1, "27o15");
+		Host.Frame();
+		Nav("f");
+		Assert.StartsWith("FormatException", Assert.Single(Host.Log));
+		Assert.Null(Host.ConnectedAddress);
+		Assert.Equal("Join", Host.Labels[2]);
 		Host.Type(1, "27015");
 		Host.Frame();
 		Nav("f");

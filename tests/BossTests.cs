@@ -18,10 +18,10 @@ public class BossTests
 		P.Heal();
 	}
 
-	// Turns text pages: Fire1 on each frame without control (with control it would fire a shot).
-	static void Mash(float s)
+	// Turns text pages: Fire1 on each frame without control (with control it would fire a shot), for s seconds or until stop holds.
+	static void Mash(float s, Func<bool> stop = null)
 	{
-		for (int i = 0; i < s * 60; i++)
+		for (int i = 0; i < s * 60 && !(stop != null && stop()); i++)
 		{
 			if (!P.Control)
 				Host.Press("Fire1");
@@ -184,7 +184,8 @@ public class BossTests
 		Host.Run(0.5f);
 		Shoot(b);
 		// Text2's last page closes into the fade: no control until Wyrms is gone and the screen is back.
-		Assert.True(Until(() => { if (!P.Control) Host.Press("Fire1"); return Host.Labels.Contains("t4"); }, 12));
+		Mash(12, () => Host.Labels.Contains("t4"));
+		Assert.Contains("t4", Host.Labels);
 		World.Press("Fire1");
 		Assert.False(Until(() => P.Control, 2.9f));
 		Assert.False(c.Wyrms);

@@ -171,6 +171,9 @@ namespace UnityEngine
 			Resume();
 			Each("LateUpdate");
 			Each("OnGUI");
+			foreach (var c in routines.ToArray())
+				if (Alive(c) && c.kind == 3)
+					Step(c);
 			foreach (var o in doomed.ToArray())
 				if (o is GameObject g)
 					Kill(g);
@@ -447,6 +450,8 @@ namespace UnityEngine
 				c.kind = 1;
 				c.until = time + w.seconds;
 			}
+			else if (y is WaitForEndOfFrame)
+				c.kind = 3;
 			else if (y is Coroutine other)
 			{
 				c.kind = 2;
@@ -485,6 +490,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	// Named only by type (PlayerWallCheck yields typeof(WaitForEndOfFrame)), which waits a frame.
+	// Resumes after the frame's OnGUI.
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; } = 0.02f;
 		// The frame's scaled length; the fixed step inside FixedUpdate.
 		public static float deltaTime => Host.inFixed ? fixedDeltaTime : Host.dt;
-		public static float smoothDeltaTime => Host.dt;
 	}
 
 	public static class Screen

@@ -212,6 +212,9 @@ public class BossTests
 	{
 		Lv();
 		var b = Boss<BossBravio>(100, 4);
+		// Not yet enabled, it stands though the player is in reach.
+		Host.Run(1);
+		Assert.Equal(4, b.transform.position.x, 3);
 		b.gameObject.SetActive(false);
 		var c = Cut<CutscenePi>();
 		c.BravioBoss = b.transform;
@@ -307,6 +310,8 @@ public class BossTests
 		Bar("Oreen", b.GUITextures);
 		Assert.True(Until(() => GameObject.Find("Projectile(Clone)"), 2));
 		Assert.Equal(1, GameObject.Find("Projectile(Clone)").GetComponent<Projectile>().MoveDir);
+		// It walks only on the frame of each choice; half a second of such frames on the ground is a footstep.
+		Assert.True(Until(() => b.GetComponent<AudioSource>().played.Contains(b.Sounds[0]), 150));
 		Shoot(b);
 		Mash(6);
 		Assert.Equal(1, PlayerPrefs.GetInt("SwampShack"));

@@ -489,7 +489,7 @@ public class CutsceneTests
 		var d = New<CutsceneBottomlessPitRainhalls>("Cutscene34");
 		d.num = 1;
 		d.Mugshots = c.Mugshots;
-		d.Text2 = Pages("c", 9);
+		d.Text4 = Pages("c", 9);
 		d.Text3 = Pages("d", 8);
 		d.Scene1 = Trigger(d, 6, "Cutscene3");
 		d.Scene2 = Trigger(d, 8, "Cutscene4");

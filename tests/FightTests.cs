@@ -121,12 +121,14 @@ public class FightTests
 		var p = Level(true);
 		var p2 = GameObject.Find("Playerspawn").GetComponent<PlayerSpawn>().Player2;
 		var foe = Foe(1.5f, 0, 40);
+		var foe2 = Foe(1.5f, 0, 40);
 		var blast = Hazard(0, 0, P | E, 2);
 		blast.Damage = 3;
 		Shot(-1, 0, 0, P | E, Host.Prefab(blast.gameObject)).BroadcastMessage("IOwnYou", p.transform);
 		Host.Run(0.5f);
-		// The shot's 5 and its one blast's 3.
+		// The shot's 5 and its one blast's 3, though it hit two foes at once.
 		Assert.Equal(32, foe.Health);
+		Assert.Equal(32, foe2.Health);
 		Assert.Equal(10, Hp(p));
 		Assert.Equal(10, Hp(p2));
 
@@ -137,6 +139,35 @@ public class FightTests
 		Host.Run(0.5f);
 		Assert.Equal(17, foe.Health);
 		Assert.True(core);
+	}
+
+	[Fact]
+	public void HazardsSwitchOnAndOffAfterTheirDelaysAndCheckBetweenFrames()
+	{
+		Level();
+		var a = Foe(-6, 0);
+		var late = Hazard(-6, 0, E, 0.5f);
+		late.Disabled = true;
+		late.EnableDelay = 1;
+		var b = Foe(6, 0);
+		Hazard(-3, 0, E, 0.5f).DisableDelay = 1;
+		Host.Run(0.5f);
+		Assert.Equal(20, a.Health);
+		b.transform.position = new Vector2(-3, 0);
+		Host.Run(0.1f);
+		Assert.Equal(15, b.Health);
+		Host.Run(0.6f);
+		Assert.Equal(15, a.Health);
+
+		// A thin foe midway between two frames' places of a fast hazard.
+		var thin = Foe(1, 3);
+		thin.GetComponent<Rigidbody2D>().gravityScale = 0;
+		thin.GetComponent<BoxCollider2D>().size = new Vector2(0.1f, 1);
+		var fast = Hazard(-1, 3, E, 0.1f);
+		Host.Run(0.1f);
+		fast.transform.position = new Vector2(3, 3);
+		Host.Frame();
+		Assert.Equal(15, thin.Health);
 	}
 
 	[Fact]
@@ -319,6 +350,55 @@ public class FightTests
 		Assert.Equal(10, Hp(p));
 		Host.Run(1.5f);
 		Assert.Equal(5, Hp(p));
+	}
+
+	[Fact]
+	public void EnemyFindingThePlayerOnItsLeftAfterItsDelayShootsLeftAtOnce()
+	{
+		var p = Level();
+		// In sight, but the player is out of its FollowRange (8).
+		var ai = Walker(8.5f, 0);
+		ai.TargetAnywhere = true;
+		ai.StopRange = 2;
+		ai.FirePos = ai.transform;
+		ai.Projectile = Host.Prefab(Shot(0, 0, 0, P));
+		Host.Run(2.5f);
+		Assert.Null(ai.Target);
+		p.transform.position = new Vector2(5, 0);
+		Host.Run(1);
+		Assert.Equal(5, Hp(p));
+	}
+
+	[Fact]
+	public void EnemyFindsANewTargetAfterLosingOneAndSwimsUpOnlyInWaterAfterOne()
+	{
+		Level();
+		var ai = Walker(-6, 0);
+		ai.TargetLayers = 1 << 5;
+		ai.TargetAnywhere = ai.CanMoveInAir = true;
+		ai.MoveSpeedY = 2;
+		var body = ai.GetComponent<Rigidbody2D>();
+		body.gravityScale = 0.5f;
+		var first = Go("First", -4, 0, 5);
+		first.AddComponent<BoxCollider2D>().isTrigger = true;
+		Host.Run(0.3f);
+		Assert.Same(first, ai.Target);
+		Assert.True(ai.transform.position.y > 0.2f);
+		// Out of the water it falls.
+		body.gravityScale = 1;
+		Host.Run(1);
+		Assert.True(ai.transform.position.y < 0.1f);
+
+		// Its target gone, it sinks, and picks the next one up ahead.
+		body.gravityScale = 0.5f;
+		Host.Run(0.3f);
+		UnityEngine.Object.Destroy(first);
+		Host.Run(1.5f);
+		Assert.True(ai.transform.position.y < 0.1f);
+		var next = Go("Next", ai.transform.position.x + 3, 0, 5);
+		next.AddComponent<BoxCollider2D>().isTrigger = true;
+		Host.Run(0.5f);
+		Assert.Same(next, ai.Target);
 	}
 
 	[Fact]

@@ -307,6 +307,11 @@ public class FlowTests
 
 		Host.SetAxis("Horizontal1", 1);
 		Host.Run(2.5f);
+		// Dead on the spikes, but before the screen comes up Fire1 chooses nothing.
+		var level = GameObject.Find("Playerspawn");
+		World.Press("Fire1");
+		Assert.True(level);
+		Host.Run(3);
 		World.Press("Fire1");
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}

@@ -138,7 +138,7 @@ public class LevelThingsTests
 		PlayerPrefs.SetInt("Key", 2);
 		World.Push();
 		Assert.True(Shows("Opened") && Host.Textures.Contains(m[0]));
-		Assert.Equal(1, PlayerPrefs.GetInt("Gate"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Gate"));
 		Assert.False(a.Locked || b.Locked);
 		World.Press("Fire1");
 		World.Push();
@@ -274,7 +274,7 @@ public class LevelThingsTests
 				k.LockedText = S("Locked");
 				k.OpenText = S("Unlocked");
 			}
-			a.OtherKeyBlocks = new[] { b.transform, null, null, null };
+			a.OtherKeyBlocks = new[] { b.transform };
 		});
 		World.Push();
 		Assert.True(Shows("Locked") && On(a));

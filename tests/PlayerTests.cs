@@ -34,8 +34,9 @@ public class PlayerTests
 		PlayerPrefs.SetInt("Playercount", 2);
 		var ps = Load();
 		Player p = P(ps), p2 = ps.Player2.GetComponent<Player>();
+		// Player 2's body at the same spot holds player 1's wall check for a few frames first.
 		Host.SetAxis("Horizontal1", -1);
-		Host.Run(0.5f);
+		Host.Run(0.6f);
 		Assert.True(p.transform.position.x < -2);
 		Assert.Equal(0, p2.transform.position.x, 3);
 		Assert.False(p.FacingRight);

@@ -93,7 +93,7 @@ public class BossBravio : MonoBehaviour {
 		
 		if (WaitDelay > 0) WaitDelay -= 1 * Time.deltaTime;
 		
-		if (Target != null && WaitDelay <= 0 && !Dead && !AILock)
+		if (Target != null && WaitDelay <= 0 && !Dead && !AILock && Enabled)
 		{
 			if (Grounded)
 			{
@@ -205,7 +205,7 @@ public class BossBravio : MonoBehaviour {
 			jumplock = true;
 			while (jumplock || !Grounded) yield return null;
 		}
-		Instantiate(Shockwave[1], new Vector2(transform.position.x, transform.position.y - 0.4f), Quaternion.identity);
+		if (!Dead) Instantiate(Shockwave[1], new Vector2(transform.position.x, transform.position.y - 0.4f), Quaternion.identity);
 		if (!Dead)
 		{
 			StartCoroutine(Jump(800));

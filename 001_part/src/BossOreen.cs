@@ -162,7 +162,6 @@ public class BossOreen : UnityEngine.MonoBehaviour {
                 StartCoroutine_Auto(this.Die());
             }
 
-            var DelayTime = 0.5f;
             if (this.Moving == true && this.Grounded == true) {
                 if (DelayTime > 0) {
                     DelayTime -= 1 * UnityEngine.Time.deltaTime;
@@ -461,4 +460,5 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     public UnityEngine.Texture[] GUITextures;
     private float HealthBarLeft = 0;
     public UnityEngine.GUISkin Skin;
+    private float DelayTime = 0.5f;
 }

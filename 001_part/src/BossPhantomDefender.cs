@@ -146,9 +146,9 @@ public class BossPhantomDefender : MonoBehaviour
 			// Push the boss only while it is slower than asked in the move direction
 			if (!(GetComponent<Rigidbody2D>().velocity.x >= (float)MoveSpeed) && (float)MoveSpeed > 0 || !(GetComponent<Rigidbody2D>().velocity.x <= (float)MoveSpeed) && (float)MoveSpeed < 0)
 			{
-				// Force scales with smoothDeltaTime, so the push per step stays close to constant
-				// even when frame times jitter.
-				GetComponent<Rigidbody2D>().AddForce(new Vector2(MoveSpeed * 5 * Time.smoothDeltaTime, 0));
+				// Force scales with the fixed step, so the push per step stays constant whatever
+				// the frame rate.
+				GetComponent<Rigidbody2D>().AddForce(new Vector2(MoveSpeed * 5 * Time.fixedDeltaTime, 0));
 			}
 		}
 	}

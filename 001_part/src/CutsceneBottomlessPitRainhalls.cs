@@ -94,8 +94,8 @@ public class CutsceneBottomlessPitRainhalls : MonoBehaviour {
 			wait = wait-1*Time.deltaTime;
 			yield return null;
 			}
-		// Shows the same Text2 lines as the second scene, waiting for nine lines here.
-		Playerspawn.SendMessage("NewText", Text2);
+		// Waits for nine lines of Text4 here.
+		Playerspawn.SendMessage("NewText", Text4);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[0]);
 		while (Textmanager.GetComponent<TextManager>().TextNum < 9) {

@@ -107,6 +107,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		{
 			yield return null;
 		}
+		yield return null;
 		Playerspawn.SendMessage("NewText", Text2);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[0]);

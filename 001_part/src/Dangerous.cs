@@ -18,12 +18,12 @@ public class Dangerous : UnityEngine.MonoBehaviour
 		}
 		if (DisableDelay > 0)
 		{
-			yield return DisableDelay;
+			yield return new UnityEngine.WaitForSeconds(DisableDelay);
 			on = false;
 		}
 		if (EnableDelay > 0)
 		{
-			yield return EnableDelay;
+			yield return new UnityEngine.WaitForSeconds(EnableDelay);
 			on = true;
 		}
 	}
@@ -52,7 +52,7 @@ public class Dangerous : UnityEngine.MonoBehaviour
 			var hitTargets = UnityEngine.Physics2D.OverlapCircleAll(HitDetectPos.position, HitBoxRange, WhatIsHittable);
 			// Adds a second check at the midpoint of the last and current position, so fast movers
 			// are less likely to pass through a thin target.
-			previouspos = HitDetectPos.position + (HitDetectPos.position - previouspos) / 2;
+			previouspos = previouspos + (HitDetectPos.position - previouspos) / 2;
 			hitTargets = ((UnityEngine.Collider2D[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Collider2D), (System.Array)(hitTargets), (System.Array)(UnityEngine.Physics2D.OverlapCircleAll(previouspos, HitBoxRange, WhatIsHittable))));
 			if (((System.Array)hitTargets).Length > 0)
 			{
@@ -180,9 +180,9 @@ public class Dangerous : UnityEngine.MonoBehaviour
 							{
 								// Can run before the ignore step, but Unity only destroys the
 								// object at the end of the frame, so the rest still runs.
-								// destroying keeps the check below from destroying it again.
+								// destroying keeps this and the check below from destroying it again.
+								if (destroying == false) this.Destroy();
 								destroying = true;
-								this.Destroy();
 							}
 				
 							//Ignore if it is enabled

@@ -38,7 +38,7 @@ public class Door : MonoBehaviour
             StartCoroutine(Open2());
         else if (PlayerPrefs.GetInt(KeyName) >= KeyNum && KeyName.Length > 1)
         {
-            PlayerPrefs.SetInt(LockName, 1);
+            PlayerPrefs.SetInt(LockName, KeyNum);
             Playerspawn.SendMessage("NewText", OpenText);
             // Mugshots needs at least two entries: index 0 for the open text, 1 for the locked
             // text.

@@ -155,7 +155,7 @@ public class Enemy : MonoBehaviour
                 }
             }
             else
-                Sprite.localPosition = new Vector2(0, 0);
+                Sprite.localPosition = SpriteOffset;
             // Only colliders on WhatIsWater within 0.1 units of the pivot count, and only those
             // tagged Water.
             checktarget = Physics2D.OverlapCircle (transform.position, 0.1f, WhatIsWater);

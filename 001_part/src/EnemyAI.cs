@@ -104,9 +104,9 @@ public class EnemyAI : MonoBehaviour
 	
 	        if (Targeting == true)
 	        {
-				// Scans run when the counter reaches 3 without a target or 10 with one, and each
+				// Scans run once the counter reaches 3 without a target or 10 with one, and each
 				// scan resets the counter.
-				if ((skip == 3 && Target == null || skip == 10 && Target != null) && !attacking)
+				if ((skip >= 3 && Target == null || skip >= 10 && Target != null) && !attacking)
 				{
 					skip = 0;
 					Collider2D checktarget = Physics2D.OverlapCircle(transform.position, FollowRange, TargetLayers);
@@ -153,7 +153,7 @@ public class EnemyAI : MonoBehaviour
 	        if (Moving && !attacking)
 	            GetComponent<Rigidbody2D>().velocity = new Vector2(TheMoveSpeed, GetComponent<Rigidbody2D>().velocity.y);
 			
-			if (MovingY && !attacking)
+			if (MovingY && !attacking && Target != null && GetComponent<Rigidbody2D>().gravityScale != 1)
 	            GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, TheMoveSpeedY);
 			
 	        if (Moving == false)
@@ -213,10 +213,10 @@ public class EnemyAI : MonoBehaviour
 	                            Moving = true;
 	                        }
 	
+							Aim = 1;
 	                        if (!(WaitDelay > 0) && !(distance <= -AttackRange))
 	                            if (Projectile != null || AttackAnimation)
 	                                StartCoroutine(Attack());						
-							Aim = 1;
 	                    }
 						
 						// Applies only when gravity isn't 1, such as in water or for flyers. The

@@ -78,9 +78,9 @@ public class EnemyFlyRandom : MonoBehaviour {
 			// default 20); otherwise half. The force grows with distance from the destination.
 			if(GetComponent<Rigidbody2D>().velocity.x < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.x > -FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y > -FollowSpeed * 0.5f)
 			{
-				GetComponent<Rigidbody2D>().AddForce((newpos - (Vector2)transform.position) * Acceleration * Time.smoothDeltaTime);
+				GetComponent<Rigidbody2D>().AddForce((newpos - (Vector2)transform.position) * Acceleration * Time.fixedDeltaTime);
 			}
-			else GetComponent<Rigidbody2D>().AddForce((newpos - (Vector2)transform.position) * (Acceleration / 2) * Time.smoothDeltaTime);
+			else GetComponent<Rigidbody2D>().AddForce((newpos - (Vector2)transform.position) * (Acceleration / 2) * Time.fixedDeltaTime);
 		}
 		else GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
 	}

@@ -68,9 +68,9 @@ public class EnemyFlyTowardsPlayer : MonoBehaviour {
 				// scaled by distance to the target.
 				if(GetComponent<Rigidbody2D>().velocity.x < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.x > -FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y < FollowSpeed * 0.5f && GetComponent<Rigidbody2D>().velocity.y > -FollowSpeed * 0.5f)
 				{
-					GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * Acceleration * Time.smoothDeltaTime);
+					GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * Acceleration * Time.fixedDeltaTime);
 				}
-				else GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * (Acceleration / 2) * Time.smoothDeltaTime);
+				else GetComponent<Rigidbody2D>().AddForce((Target.transform.position - transform.position) * (Acceleration / 2) * Time.fixedDeltaTime);
 			}
 		}
 	}

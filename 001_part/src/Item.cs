@@ -51,9 +51,10 @@ public class Item : MonoBehaviour
                     if (this.Effect != null)
                         Instantiate(this.Effect, this.transform.position, Quaternion.identity);
 
-                    // Destroy takes effect at the end of the frame, so if more Player colliders
-                    // overlap in the same frame, the rewards are applied again.
+                    // Destroy takes effect at the end of the frame, so the loop stops here and
+                    // more Player colliders overlapping in the same frame get nothing.
                     Destroy(this.gameObject);
+                    break;
                 }
             }
         }

@@ -80,27 +80,26 @@ public class KeyBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens this block and up to four linked blocks. The chain stops at the first empty slot, so
-    /// linked blocks must fill OtherKeyBlocks from index 0 up.
+    /// Opens this block and up to four linked blocks. The chain stops at the first empty slot or
+    /// the array's end, so linked blocks must fill OtherKeyBlocks from index 0 up.
     /// </summary>
     public virtual void Open2()
     {
         PlayerPrefs.SetInt(RuntimeServices.op_Addition(this.LockName, "KeyBlock"), 1);
 
-        // OtherKeyBlocks needs at least four elements if every slot before the last is filled.
-        if (this.OtherKeyBlocks[0] != null)
+        if (this.OtherKeyBlocks.Length > 0 && this.OtherKeyBlocks[0] != null)
         {
             this.OtherKeyBlocks[0].SendMessage("DestroyNow");
 
-            if (this.OtherKeyBlocks[1] != null)
+            if (this.OtherKeyBlocks.Length > 1 && this.OtherKeyBlocks[1] != null)
             {
                 this.OtherKeyBlocks[1].SendMessage("DestroyNow");
 
-                if (this.OtherKeyBlocks[2] != null)
+                if (this.OtherKeyBlocks.Length > 2 && this.OtherKeyBlocks[2] != null)
                 {
                     this.OtherKeyBlocks[2].SendMessage("DestroyNow");
 
-                    if (this.OtherKeyBlocks[3] != null)
+                    if (this.OtherKeyBlocks.Length > 3 && this.OtherKeyBlocks[3] != null)
                         this.OtherKeyBlocks[3].SendMessage("DestroyNow");
                 }
             }

@@ -308,10 +308,11 @@ public class PlayerSpawn : MonoBehaviour
 	[RPC]
 	public void SpawnMe ( int playernum, string playername)
 	{
-		GameObject spawned = Network.Instantiate(PlayerPrefabs[0], new Vector2(0,0), Quaternion.identity, 0) as GameObject;
-		// The player spawned for this machine's own number becomes player 1.
+		// Only the machine with this number spawns it (Network.Instantiate reaches every peer),
+		// and that player becomes its player 1.
 		if (playernum == (Network.isServer ? 0 : PlayerPrefs.GetInt("MPPlayerNum")))
 		{
+			GameObject spawned = Network.Instantiate(PlayerPrefabs[0], new Vector2(0,0), Quaternion.identity, 0) as GameObject;
 			NewPlayer1(spawned);
 		}
 	}
@@ -460,7 +461,7 @@ public class PlayerSpawn : MonoBehaviour
 			{
 				GameOverSelect = 0;
 			}
-			if (Input.GetButtonDown("Fire1"))
+			if (Input.GetButtonDown("Fire1") && GameOverAlphaDir == 1)
 			{
 				if (GameOverSelect == 0)
 				{

@@ -27,7 +27,7 @@ public class PlayerWallCheck : MonoBehaviour {
 	/// Sets the flag after the end-of-frame wait, so it lands after that frame's Update has run.
 	/// </summary>
 	public IEnumerator OnTriggerStay2D () {
-		yield return typeof(WaitForEndOfFrame);
+		yield return new WaitForEndOfFrame();
 		detected = true;
 	}
 }

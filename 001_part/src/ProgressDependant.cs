@@ -59,7 +59,7 @@ public class ProgressDependant : MonoBehaviour
 				obj.gameObject.active = true;
 			}
 		}
-		else if (!(PlayerPrefs.GetInt(CheckVar) == Checknum && PlayerPrefs.GetInt(CheckVar2) == Checknum2 && CheckVar2.Length > 1))
+		else if (!(PlayerPrefs.GetInt(CheckVar) == Checknum && PlayerPrefs.GetInt(CheckVar2) == Checknum2 && CheckVar2.Length > 0))
 		{
 			if (Disable)
 			{
@@ -114,7 +114,7 @@ public class ProgressDependant : MonoBehaviour
 				}
 				return;
 			}
-			if (PlayerPrefs.GetInt(CheckVar) == Checknum && PlayerPrefs.GetInt(CheckVar2) == Checknum2 && CheckVar2.Length > 1)
+			if (PlayerPrefs.GetInt(CheckVar) == Checknum && PlayerPrefs.GetInt(CheckVar2) == Checknum2 && CheckVar2.Length > 0)
 			{
 				if (Disable)
 				{

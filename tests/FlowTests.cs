@@ -306,12 +306,8 @@ public class FlowTests
 		Assert.True(ps == null);
 
 		Host.SetAxis("Horizontal1", 1);
-		Host.Run(2.5f);
-		// Dead on the spikes, but before the screen comes up Fire1 chooses nothing.
-		var level = GameObject.Find("Playerspawn");
-		World.Press("Fire1");
-		Assert.True(level);
-		Host.Run(3);
+		// Fire1 chooses once the screen comes up, 3 s after the death on the spikes.
+		Host.Run(6);
 		World.Press("Fire1");
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}

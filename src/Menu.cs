@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Menu screen driven by qo: 0 main, 1 mode choice, 2 character select, 3 online choice, 4 host, 5
+/// Menu screen, numbered in screen: 0 main, 1 mode choice, 2 character select, 3 online choice, 4 host, 5
 /// lobby, 6 join. Num is the highlighted row within that screen.
 /// </summary>
 public class Menu : MonoBehaviour
@@ -13,7 +13,7 @@ public class Menu : MonoBehaviour
 	public Texture Arrow;
 	public Transform[] Transforms;
 	
-	int qo;
+	int screen;
 	int Num;
 	/// <summary>
 	/// Character index per lobby slot, cycled through 0..2 with wraparound.
@@ -82,7 +82,7 @@ public class Menu : MonoBehaviour
 	public void Update ()
 	{
 		// Transforms[0] is shown only on the main screen.
-		if (qo == 0)
+		if (screen == 0)
 		{
 			Transforms[0].gameObject.active = true;
 		}
@@ -120,7 +120,7 @@ public class Menu : MonoBehaviour
 							StartCoroutine(numlocknow());
 						}
 					}
-					if (qo == 2)
+					if (screen == 2)
 					{
 						if (Input.GetAxis("Horizontal1") > 0.5f)
 						{
@@ -191,7 +191,7 @@ public class Menu : MonoBehaviour
 				
 				if (Input.GetButtonDown("Fire1"))
 				{
-					if (qo == 0)
+					if (screen == 0)
 					{
 						if (Num == 0)
 						{
@@ -216,7 +216,7 @@ public class Menu : MonoBehaviour
 						else if (Num == 2)
 						{
 							Num = 0;
-							qo = 1;
+							screen = 1;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 3)
@@ -229,31 +229,31 @@ public class Menu : MonoBehaviour
 						}
 					}
 				
-					else if (qo == 1)
+					else if (screen == 1)
 					{
 						if (Num == 0)
 						{
-							qo = 0;
+							screen = 0;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 1)
 						{
 							Num = 0;
-							qo = 2;
+							screen = 2;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 2)
 						{
 							Num = 0;
-							qo = 3;
+							screen = 3;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 					}
-					else if (qo == 2)
+					else if (screen == 2)
 					{
 						if (Num == 0)
 						{
-							qo = 1;
+							screen = 1;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 1)
@@ -262,45 +262,45 @@ public class Menu : MonoBehaviour
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 					}
-					else if (qo == 3)
+					else if (screen == 3)
 					{
 						if (Num == 0)
 						{
-							qo = 1;
+							screen = 1;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 1)
 						{
-							qo = 4;
+							screen = 4;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 2)
 						{
-							qo = 6;
+							screen = 6;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 					}
-					else if (qo == 4)
+					else if (screen == 4)
 					{
 						if (Num == 0)
 						{
-							qo = 3;
+							screen = 3;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 1)
 						{
 							// The screen switches before StartServer, and Connected inside it sets
-							// qo to 5 again.
-							qo = 5;
+							// screen to 5 again.
+							screen = 5;
 							StartServer();
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 					}
-					else if (qo == 5)
+					else if (screen == 5)
 					{
 						if (Num == 0)
 						{
-							qo = 4;
+							screen = 4;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 							// Which side closes down decides whether the master server listing is
 							// removed as well.
@@ -318,11 +318,11 @@ public class Menu : MonoBehaviour
 							StartServerGame();
 						}
 					}
-					else if (qo == 6)
+					else if (screen == 6)
 					{
 						if (Num == 0)
 						{
-							qo = 3;
+							screen = 3;
 							GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 						}
 						else if (Num == 1)
@@ -399,7 +399,7 @@ public class Menu : MonoBehaviour
 	
 	public void StartServerGame()
 	{
-		qo = 2;
+		screen = 2;
 		GetComponent<AudioSource>().PlayOneShot(MenuSounds[2]);
 		// Buffered so late joiners also move to character select.
 		GetComponent<NetworkView>().RPC ("StartServerGameRPC", RPCMode.OthersBuffered);
@@ -408,7 +408,7 @@ public class Menu : MonoBehaviour
 	[RPC]
 	public void StartServerGameRPC()
 	{
-		qo = 2;
+		screen = 2;
 	}
 	
 	public void JoinGame()
@@ -431,7 +431,7 @@ public class Menu : MonoBehaviour
 	{
 		var connectedname = Username;
 		
-		qo = 5;
+		screen = 5;
 		
 		// Sent to Others only; on the server the list is filled in IAmConnected, which acts only
 		// when running as server.
@@ -542,7 +542,7 @@ public class Menu : MonoBehaviour
 		Application.LoadLevel("PVP" + lvlname + "");
 	}
 	
-	// Each screen's rows (qo 0..6), as Update's Fire1 branches use them.
+	// Each screen's rows (screen 0..6), as Update's Fire1 branches use them.
 	static readonly string[][] Rows = { new[] { "New Game", "Load Game", "Multiplayer", "Options", "Quit" }, new[] { "Back", "Local", "Online" }, new[] { "Back", "Start Match" }, new[] { "Back", "Host", "Join" }, new[] { "Back", "Start Server" }, new[] { "Back", "Start Game" }, new[] { "Back", "Join" } };
 	
 	public void OnGUI()
@@ -551,7 +551,7 @@ public class Menu : MonoBehaviour
 		var ourStyle = new GUIStyle("label");
 		ourStyle.fontSize = (int)(Screen.width * 0.02f);
 		GUI.Label (new Rect( (Screen.width * 0.01f), (Screen.height * 0.95f), Screen.width * 1, Screen.height * 1), Version, ourStyle);
-		var rows = Rows[qo];
+		var rows = Rows[screen];
 		for (int i = 0; i < rows.Length; i++)
 		{
 			if (i == Num)
@@ -561,7 +561,7 @@ public class Menu : MonoBehaviour
 			GUI.Label (new Rect( (Screen.width * 0.43f), (Screen.height * (0.5f + i * 0.08f)), Screen.width * 1, Screen.height * 1), rows[i], ourStyle);
 		}
 		// The character screen and the lobby show the four slots, each on its MPStuff panel.
-		if (qo == 2 || qo == 5)
+		if (screen == 2 || screen == 5)
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -569,11 +569,11 @@ public class Menu : MonoBehaviour
 				GUI.Label (new Rect( (Screen.width * (0.11f + i * 0.2f)), (Screen.height * 0.12f), Screen.width * 1, Screen.height * 1), ConnectedList[i] + ": " + Char[i], ourStyle);
 			}
 		}
-		if (qo == 5)
+		if (screen == 5)
 		{
 			GUI.Label (new Rect( (Screen.width * 0.1f), (Screen.height * 0.35f), Screen.width * 1, Screen.height * 1), NewestMessage, ourStyle);
 		}
-		if (qo == 6)
+		if (screen == 6)
 		{
 			theIPaddress = GUI.TextField (new Rect( (Screen.width * 0.43f), (Screen.height * 0.3f), Screen.width * 0.2f, Screen.height * 0.05f), theIPaddress);
 			theport = GUI.TextField (new Rect( (Screen.width * 0.43f), (Screen.height * 0.37f), Screen.width * 0.2f, Screen.height * 0.05f), theport);

@@ -476,14 +476,14 @@ public class Menu : MonoBehaviour
 	}
 
 	[RPC]
-	public void SetPlayer(int num, string name)
+	public void SetPlayer(int slot, string name)
 	{
 		// Every client receives every assignment, so each keeps only the one matching its own
 		// name; two players with the same name would both take it.
-		if (name == Username && num >= 0 && num < Char.Length)
+		if (name == Username && slot >= 0 && slot < Char.Length)
 		{
-		mpplayernum = num;
-		PlayerPrefs.SetInt("MPPlayerNum", num);
+		mpplayernum = slot;
+		PlayerPrefs.SetInt("MPPlayerNum", slot);
 		}
 	}
  	
@@ -508,20 +508,20 @@ public class Menu : MonoBehaviour
 			ConnectedList[3] = connectedplayers4;
 	}
 
-	public void ChangeCharacter(int num, int num2)
+	public void ChangeCharacter(int slot, int character)
 	{
-		GetComponent<NetworkView>().RPC("ChangeCharacterRPC", RPCMode.OthersBuffered, num, num2);
+		GetComponent<NetworkView>().RPC("ChangeCharacterRPC", RPCMode.OthersBuffered, slot, character);
 	}
 	
 	[RPC]
-	public void ChangeCharacterRPC(int num, int num2)
+	public void ChangeCharacterRPC(int slot, int character)
 	{
 		// Drops slot numbers out of range before indexing Char.
-		if (num < 0 || num >= Char.Length)
+		if (slot < 0 || slot >= Char.Length)
 		{
 			return;
 		}
-		Char[num] = num2;
+		Char[slot] = character;
 	}
 	
 	public void StartMatch()

@@ -347,10 +347,10 @@ public class PlayerSpawn : MonoBehaviour
 	{
 		Player = newplayer1;
 	}
-	public void CamShake(float newdur)
+	public void CamShake(float newpower)
 	{
 		// The argument is the shake strength. The duration is always 0.2 s.
-		shakepower = newdur;
+		shakepower = newpower;
 		ShakeDur = 0.2f;
 		ShakeDel = 0.01f;
 	}

@@ -378,9 +378,9 @@ public class PlayerSpawn : MonoBehaviour
 		}
 		else
 		{
-			var dist = Vector3.Lerp(Player.transform.position, Player2.transform.position, 0.5f);
-			dist.z = -10;				
-			Cam.position = dist;
+			var midpoint = Vector3.Lerp(Player.transform.position, Player2.transform.position, 0.5f);
+			midpoint.z = -10;				
+			Cam.position = midpoint;
 			if (ShakeDur > 0)
 			{
 				oldpos = Cam.position;

@@ -9,7 +9,6 @@ public class Screenshake : MonoBehaviour
 	public virtual void Start()
 	{
 		// Runs once on spawn, asking the object named "Playerspawn" to shake for dur.
-		GameObject gameObject = GameObject.Find("Playerspawn");
-		gameObject.SendMessage("CamShake", dur);
+		GameObject.Find("Playerspawn").SendMessage("CamShake", dur);
 	}
 }

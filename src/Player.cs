@@ -29,7 +29,7 @@ public class Player : MonoBehaviour
 	string Horizontal = "Horizontal1";
 	string Vertical = "Vertical1";
 	string Fire = "Fire1";
-	string Num = "";
+	string Suffix = "";
 	bool Pushed;
 	bool HadControl = true;
 	GameObject Playerspawn;
@@ -42,14 +42,14 @@ public class Player : MonoBehaviour
 			PlayerPrefs.SetInt("MaxHealth", StartMaxHealth);
 		}
 		NewItem();
-		Health = PlayerPrefs.GetInt("Health" + Num);
+		Health = PlayerPrefs.GetInt("Health" + Suffix);
 		// No saved health means a new game (or a new player 2), which starts at full health.
 		if (Health <= 0)
 		{
 			Health = MaxHealth;
 		}
-		Missiles = PlayerPrefs.GetInt("Missiles" + Num);
-		XP = PlayerPrefs.GetInt("XP" + Num);
+		Missiles = PlayerPrefs.GetInt("Missiles" + Suffix);
+		XP = PlayerPrefs.GetInt("XP" + Suffix);
 	}
 	
 	public void Player2()
@@ -57,14 +57,14 @@ public class Player : MonoBehaviour
 		Horizontal = "Horizontal2";
 		Vertical = "Vertical2";
 		Fire = "Fire2";
-		Num = "2";
+		Suffix = "2";
 	}
 	
 	public void Save()
 	{
-		PlayerPrefs.SetInt("Health" + Num, Health);
-		PlayerPrefs.SetInt("Missiles" + Num, Missiles);
-		PlayerPrefs.SetInt("XP" + Num, XP);
+		PlayerPrefs.SetInt("Health" + Suffix, Health);
+		PlayerPrefs.SetInt("Missiles" + Suffix, Missiles);
+		PlayerPrefs.SetInt("XP" + Suffix, XP);
 	}
 	public void LevelLoad()
 	{

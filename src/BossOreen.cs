@@ -17,18 +17,18 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     /// </summary>
     public virtual System.Collections.IEnumerator Enable() {
         this.Anim = (UnityEngine.Animator) this.Sprite.GetComponent(typeof(UnityEngine.Animator));
-        Anim.SetBool("Transform", (bool) true);
-        yield return new UnityEngine.WaitForSeconds((float) 1.5f);
-        Anim.SetBool("Transform", (bool) false);
-        Anim.SetBool("Battle", (bool) true);
-        yield return new UnityEngine.WaitForSeconds((float) 0.5f);
+        Anim.SetBool("Transform", true);
+        yield return new UnityEngine.WaitForSeconds(1.5f);
+        Anim.SetBool("Transform", false);
+        Anim.SetBool("Battle", true);
+        yield return new UnityEngine.WaitForSeconds(0.5f);
         this.WaitDelay = 0.5f;
         this.Enabled = true;
     }
 
     public virtual void FixedUpdate() {
         if (this.Enabled) {
-            this.Grounded = (bool) UnityEngine.Physics2D.OverlapCircle(this.Groundcheck.position, (float) 0.1f, (int) this.WhatIsGround);
+            this.Grounded = UnityEngine.Physics2D.OverlapCircle(this.Groundcheck.position, 0.1f, this.WhatIsGround);
             // Landed tracks whether the current ground contact has been handled, so LandedNow runs
             // once per touchdown rather than every physics step.
             if (this.Grounded == false && this.Landed == true) {
@@ -39,12 +39,12 @@ public class BossOreen : UnityEngine.MonoBehaviour {
                 this.LandedNow();
             }
 
-            Anim.SetBool("Grounded", (bool) this.Grounded);
+            Anim.SetBool("Grounded", this.Grounded);
             // Walking only overrides horizontal velocity while grounded, after the post-landing
             // pause and outside a jump's 0.3 s lock window. Otherwise it would cancel the jump's
             // horizontal force. Vertical velocity is kept.
             if (this.Moving == true && this.Grounded == true && this.WaitDelay <= 0 && this.jumplock != true) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) this.MoveSpeed, (float) this.GetComponent<UnityEngine.Rigidbody2D>().velocity.y);
+                this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(this.MoveSpeed, this.GetComponent<UnityEngine.Rigidbody2D>().velocity.y);
             }
         }
     }
@@ -147,10 +147,10 @@ public class BossOreen : UnityEngine.MonoBehaviour {
                     // Face the player by mirroring on X. When both are at the same X, the current
                     // facing is kept.
                     if (this.Target.transform.position.x < this.transform.position.x) {
-                        this.transform.localScale = new UnityEngine.Vector3((float) -1, (float) 1, (float) 1);
+                        this.transform.localScale = new UnityEngine.Vector3(-1, 1, 1);
                     } else 
                     if (this.Target.transform.position.x > this.transform.position.x) {
-                        this.transform.localScale = new UnityEngine.Vector3((float) 1, (float) 1, (float) 1);
+                        this.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
                     }
                 }
             } else {
@@ -186,8 +186,8 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         // until the volley ends.
         if (!(this.AILock == true)) {
             this.AILock = true;
-            Anim.SetBool("Attacking", (bool) true);
-            yield return new UnityEngine.WaitForSeconds((float) 0.5f);
+            Anim.SetBool("Attacking", true);
+            yield return new UnityEngine.WaitForSeconds(0.5f);
             var theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             // The projectile is told its owner and a direction through messages. Aim is 0 when the
             // player is to the right and 1 when to the left.
@@ -196,14 +196,14 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             // Extra shots as health drops: one shot normally, two below 175 health and three below
             // 100, each 0.5 s apart. The Dead check stops further shots once dying starts.
             if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 175 && this.Dead != true) {
-                yield return new UnityEngine.WaitForSeconds((float) 0.5f);
+                yield return new UnityEngine.WaitForSeconds(0.5f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
                 theshot.BroadcastMessage("SetDir", this.Aim);
             }
 
             if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 100 && this.Dead != true) {
-                yield return new UnityEngine.WaitForSeconds((float) 0.5f);
+                yield return new UnityEngine.WaitForSeconds(0.5f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
                 theshot.BroadcastMessage("SetDir", this.Aim);
@@ -211,8 +211,8 @@ public class BossOreen : UnityEngine.MonoBehaviour {
 
             // Hold the attack pose briefly, then set WaitDelay so there is a 0.5 s pause before
             // the next decision.
-            yield return new UnityEngine.WaitForSeconds((float) 0.5f);
-            Anim.SetBool("Attacking", (bool) false);
+            yield return new UnityEngine.WaitForSeconds(0.5f);
+            Anim.SetBool("Attacking", false);
             this.AILock = false;
             this.WaitDelay = 0.5f;
         }
@@ -224,17 +224,17 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             // Velocity is zeroed before AddForce so the jump does not depend on current walking
             // speed. Facing, read from localScale.x, picks the horizontal sign. With x exactly 0,
             // only the vertical force is applied.
-            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
             if (this.transform.localScale.x < 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) -100, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-100, strength));
             } else 
             if (this.transform.localScale.x > 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) 100, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(100, strength));
             }
 
             // jumplock blocks walking and new jumps for 0.3 s. A call made while locked does
             // nothing at all.
-            yield return new UnityEngine.WaitForSeconds((float) 0.3f);
+            yield return new UnityEngine.WaitForSeconds(0.3f);
             this.jumplock = false;
         }
     }
@@ -242,15 +242,15 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     public virtual System.Collections.IEnumerator Jump2(int strength) {
         if (!(this.jumplock == true)) {
             this.jumplock = true;
-            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
             if (this.transform.localScale.x < 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) -400, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-400, strength));
             } else 
             if (this.transform.localScale.x > 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) 400, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(400, strength));
             }
 
-            yield return new UnityEngine.WaitForSeconds((float) 0.3f);
+            yield return new UnityEngine.WaitForSeconds(0.3f);
             this.jumplock = false;
         }
     }
@@ -258,15 +258,15 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     public virtual System.Collections.IEnumerator Jump22(int strength) {
         if (!(this.jumplock == true)) {
             this.jumplock = true;
-            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
             if (this.transform.localScale.x < 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) -600, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-600, strength));
             } else 
             if (this.transform.localScale.x > 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) 600, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(600, strength));
             }
 
-            yield return new UnityEngine.WaitForSeconds((float) 0.3f);
+            yield return new UnityEngine.WaitForSeconds(0.3f);
             this.jumplock = false;
         }
     }
@@ -278,15 +278,15 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     public virtual System.Collections.IEnumerator Jump3(int strength) {
         if (!(this.jumplock == true)) {
             this.jumplock = true;
-            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+            this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
             if (this.transform.localScale.x < 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) 400, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(400, strength));
             } else 
             if (this.transform.localScale.x > 0) {
-                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2((float) -400, (float) strength));
+                this.GetComponent<UnityEngine.Rigidbody2D>().AddForce(new UnityEngine.Vector2(-400, strength));
             }
 
-            yield return new UnityEngine.WaitForSeconds((float) 0.3f);
+            yield return new UnityEngine.WaitForSeconds(0.3f);
             this.jumplock = false;
         }
     }
@@ -300,7 +300,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         // Jump attacks also fire once health is below 200 (triple jump's first hop below 150,
         // third below 100). The shot comes 0.1 to 0.2 s into the jump.
         if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
-            yield return new UnityEngine.WaitForSeconds((float) 0.2f);
+            yield return new UnityEngine.WaitForSeconds(0.2f);
             var theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
             theshot.BroadcastMessage("SetDir", this.Aim);
@@ -320,7 +320,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         StartCoroutine_Auto(this.Jump2(500));
         this.jumplock = true;
         if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
-            yield return new UnityEngine.WaitForSeconds((float) 0.2f);
+            yield return new UnityEngine.WaitForSeconds(0.2f);
             var theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
             theshot.BroadcastMessage("SetDir", this.Aim);
@@ -339,7 +339,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         this.jumplock = true;
         UnityEngine.GameObject theshot;
         if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 150) {
-            yield return new UnityEngine.WaitForSeconds((float) 0.1f);
+            yield return new UnityEngine.WaitForSeconds(0.1f);
             theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
             theshot.BroadcastMessage("SetDir", this.Aim);
@@ -357,7 +357,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             StartCoroutine_Auto(this.Jump3(450));
             this.jumplock = true;
             if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
-                yield return new UnityEngine.WaitForSeconds((float) 0.1f);
+                yield return new UnityEngine.WaitForSeconds(0.1f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
                 theshot.BroadcastMessage("SetDir", this.Aim);
@@ -372,7 +372,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             StartCoroutine_Auto(this.Jump22(550));
             this.jumplock = true;
             if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 100) {
-                yield return new UnityEngine.WaitForSeconds((float) 0.1f);
+                yield return new UnityEngine.WaitForSeconds(0.1f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
                 theshot.BroadcastMessage("SetDir", this.Aim);
@@ -395,7 +395,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     /// </summary>
     public virtual void LandedNow() {
         this.Landed = true;
-        this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+        this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
         WaitDelay = 1;
     }
 
@@ -407,10 +407,10 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             yield return null;
         }
 
-        Anim.SetBool("Dead", (bool) this.Dead);
+        Anim.SetBool("Dead", this.Dead);
         // Notifies the cutscene object. The boss stays enabled, but Dead blocks all further AI.
         this.Cutscene.SendMessage("Defeated");
-        this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2((float) 0, (float) 0);
+        this.GetComponent<UnityEngine.Rigidbody2D>().velocity = new UnityEngine.Vector2(0, 0);
     }
 
     /// <summary>
@@ -421,14 +421,14 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     public virtual void OnGUI() {
         if (this.Enabled) {
             UnityEngine.GUI.skin = this.Skin;
-            var style = new UnityEngine.GUIStyle((string) "label");
+            var style = new UnityEngine.GUIStyle("label");
             // Font size scales with screen width, for example 1920 × 0.013 ≈ 24 pixels.
             style.fontSize = (int) (UnityEngine.Screen.width * 0.013f);
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float) (UnityEngine.Screen.width * 0.314f), (float) -(UnityEngine.Screen.height * 0.06f), (float) (UnityEngine.Screen.width * 0.372f), (float) (UnityEngine.Screen.width * 0.124f)), this.GUITextures[0]);
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float) (UnityEngine.Screen.width * 0.314f), (float) -(UnityEngine.Screen.height * 0.06f), (float) (UnityEngine.Screen.width * this.HealthBarLeft), (float) (UnityEngine.Screen.width * 0.124f)), this.GUITextures[1], UnityEngine.ScaleMode.ScaleAndCrop, (bool) true, (float) 0);
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float) (UnityEngine.Screen.width * 0.314f), (float) -(UnityEngine.Screen.height * 0.06f), (float) (UnityEngine.Screen.width * 0.372f), (float) (UnityEngine.Screen.width * 0.124f)), this.GUITextures[2]);
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float) (UnityEngine.Screen.width * 0.26f), (float) -(UnityEngine.Screen.height * 0.008f), (float) (UnityEngine.Screen.width * 0.062f), (float) (UnityEngine.Screen.width * 0.062f)), this.GUITextures[3]);
-            UnityEngine.GUI.Label(new UnityEngine.Rect((float) (UnityEngine.Screen.width * 0.35f), (float) (UnityEngine.Screen.height * 0.034f), (float) (UnityEngine.Screen.width * 1), (float) (UnityEngine.Screen.height * 1)), "Oreen", style);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(UnityEngine.Screen.width * 0.314f, -(UnityEngine.Screen.height * 0.06f), UnityEngine.Screen.width * 0.372f, UnityEngine.Screen.width * 0.124f), this.GUITextures[0]);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(UnityEngine.Screen.width * 0.314f, -(UnityEngine.Screen.height * 0.06f), UnityEngine.Screen.width * this.HealthBarLeft, UnityEngine.Screen.width * 0.124f), this.GUITextures[1], UnityEngine.ScaleMode.ScaleAndCrop, true, 0);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(UnityEngine.Screen.width * 0.314f, -(UnityEngine.Screen.height * 0.06f), UnityEngine.Screen.width * 0.372f, UnityEngine.Screen.width * 0.124f), this.GUITextures[2]);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(UnityEngine.Screen.width * 0.26f, -(UnityEngine.Screen.height * 0.008f), UnityEngine.Screen.width * 0.062f, UnityEngine.Screen.width * 0.062f), this.GUITextures[3]);
+            UnityEngine.GUI.Label(new UnityEngine.Rect(UnityEngine.Screen.width * 0.35f, UnityEngine.Screen.height * 0.034f, UnityEngine.Screen.width * 1, UnityEngine.Screen.height * 1), "Oreen", style);
         }
     }
 

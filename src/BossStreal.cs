@@ -143,7 +143,7 @@ public class BossStreal : MonoBehaviour
 
         if (this.Target == null)
         {
-            this.Target = (GameObject)GameObject.FindGameObjectWithTag("Player");
+            this.Target = GameObject.FindGameObjectWithTag("Player");
         }
 
         if (this.Enabled)
@@ -491,17 +491,17 @@ public class BossStreal : MonoBehaviour
         if (this.Enabled)
         {
             GUI.skin = this.Skin;
-            GUIStyle TextStyle = new GUIStyle((GUIStyle)"label");
+            GUIStyle TextStyle = new GUIStyle("label");
             TextStyle.fontSize = (int)(Screen.width * 0.013f);
 
-            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * 0.372f, Screen.width * 0.124f), (Texture)this.GUITextures[0]);
+            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * 0.372f, Screen.width * 0.124f), this.GUITextures[0]);
             
             // The fill uses the same origin as the frame, and its width comes from HealthBarLeft,
             // so it shrinks from the right.
-            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * this.HealthBarLeft, Screen.width * 0.124f), (Texture)this.GUITextures[1], ScaleMode.ScaleAndCrop, true, 0);
+            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * this.HealthBarLeft, Screen.width * 0.124f), this.GUITextures[1], ScaleMode.ScaleAndCrop, true, 0);
             
-            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * 0.372f, Screen.width * 0.124f), (Texture)this.GUITextures[2]);
-            GUI.DrawTexture(new Rect(Screen.width * 0.26f, -Screen.height * 0.008f, Screen.width * 0.062f, Screen.width * 0.062f), (Texture)this.GUITextures[3]);
+            GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.06f, Screen.width * 0.372f, Screen.width * 0.124f), this.GUITextures[2]);
+            GUI.DrawTexture(new Rect(Screen.width * 0.26f, -Screen.height * 0.008f, Screen.width * 0.062f, Screen.width * 0.062f), this.GUITextures[3]);
 
             GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.034f, Screen.width * 1, Screen.height * 1), "Streal", TextStyle);
 
@@ -509,11 +509,11 @@ public class BossStreal : MonoBehaviour
             // the shell exists.
             if (this.Transforms[3] != null)
             {
-                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * 0.372f, Screen.width * 0.124f), (Texture)this.GUITextures[0]);
+                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * 0.372f, Screen.width * 0.124f), this.GUITextures[0]);
 
-                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * this.HealthBarLeft2, Screen.width * 0.124f), (Texture)this.GUITextures[4], ScaleMode.ScaleAndCrop, true, 0);
+                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * this.HealthBarLeft2, Screen.width * 0.124f), this.GUITextures[4], ScaleMode.ScaleAndCrop, true, 0);
                 
-                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * 0.372f, Screen.width * 0.124f), (Texture)this.GUITextures[2]);
+                GUI.DrawTexture(new Rect(Screen.width * 0.314f, -Screen.height * 0.01f, Screen.width * 0.372f, Screen.width * 0.124f), this.GUITextures[2]);
 
                 GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.084f, Screen.width * 1, Screen.height * 1), "Shell", TextStyle);
             }

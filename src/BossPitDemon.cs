@@ -166,7 +166,7 @@ public class BossPitDemon : MonoBehaviour
 				theshot.BroadcastMessage("IOwnYou", transform);
 				// The force is proportional to the distance to the player, so farther targets get
 				// faster shots.
-				theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+				theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 			}
 			// Each threshold adds one shot: one at 600 or more health, up to six below 200.
 			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 600)
@@ -176,7 +176,7 @@ public class BossPitDemon : MonoBehaviour
 				{
 					theshot = (GameObject)Instantiate(Projectiles[0], Transforms[3].position, Quaternion.identity);
 					theshot.BroadcastMessage("IOwnYou", transform);
-					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
 			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 500)
@@ -186,7 +186,7 @@ public class BossPitDemon : MonoBehaviour
 				{
 					theshot = (GameObject)Instantiate(Projectiles[0], Transforms[3].position, Quaternion.identity);
 					theshot.BroadcastMessage("IOwnYou", transform);
-					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
 			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 400)
@@ -196,7 +196,7 @@ public class BossPitDemon : MonoBehaviour
 				{
 					theshot = (GameObject)Instantiate(Projectiles[0], Transforms[3].position, Quaternion.identity);
 					theshot.BroadcastMessage("IOwnYou", transform);
-					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
 			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 300)
@@ -206,7 +206,7 @@ public class BossPitDemon : MonoBehaviour
 				{
 					theshot = (GameObject)Instantiate(Projectiles[0], Transforms[3].position, Quaternion.identity);
 					theshot.BroadcastMessage("IOwnYou", transform);
-					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
 			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 200)
@@ -216,7 +216,7 @@ public class BossPitDemon : MonoBehaviour
 				{
 					theshot = (GameObject)Instantiate(Projectiles[0], Transforms[3].position, Quaternion.identity);
 					theshot.BroadcastMessage("IOwnYou", transform);
-					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)(((Vector3)Target.transform.position - theshot.transform.position) * 50));
+					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
 			Anim.SetBool("Attacking", false);
@@ -428,9 +428,9 @@ public class BossPitDemon : MonoBehaviour
 			TheEnemies[2].SendMessage("Die");
 		}
 		// Play boss death effects//
-		Instantiate(DestroyEffect2, (Vector2)new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
+		Instantiate(DestroyEffect2, new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
 		yield return new WaitForSeconds(2f);
-		Instantiate(DestroyEffect, (Vector2)new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
+		Instantiate(DestroyEffect, new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
 		// The extra second after the second effect keeps the boss visible a little longer than the
 		// other boss before removal.
 		yield return new WaitForSeconds(1f);

@@ -8,7 +8,7 @@ using Boo.Lang;
 public class BossOreen : UnityEngine.MonoBehaviour {
     public virtual void Start() {
         // Anim is fetched again in Enable in case Enable runs before Start.
-        this.Anim = (UnityEngine.Animator) this.Sprite.GetComponent(typeof(UnityEngine.Animator));
+        this.Anim = this.Sprite.GetComponent<UnityEngine.Animator>();
     }
 
     /// <summary>
@@ -16,7 +16,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
     /// health bar turn on via Enabled.
     /// </summary>
     public virtual System.Collections.IEnumerator Enable() {
-        this.Anim = (UnityEngine.Animator) this.Sprite.GetComponent(typeof(UnityEngine.Animator));
+        this.Anim = this.Sprite.GetComponent<UnityEngine.Animator>();
         Anim.SetBool("Transform", true);
         yield return new UnityEngine.WaitForSeconds(1.5f);
         Anim.SetBool("Transform", false);
@@ -51,8 +51,8 @@ public class BossOreen : UnityEngine.MonoBehaviour {
 
     public virtual void Update() {
         if (this.Enabled) {
-            float Health = ((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health;
-            float MaxHealth = ((Enemy) this.gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+            float Health = this.gameObject.GetComponent<Enemy>().Health;
+            float MaxHealth = this.gameObject.GetComponent<Enemy>().MaxHealth;
             // Fraction of health left, scaled so a full bar is 1/2.7 ≈ 0.37 of screen width,
             // matching the 0.372 frame width drawn in OnGUI. For example, 150 of 300 health gives
             // 0.5 / 2.7 ≈ 0.185.
@@ -158,7 +158,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             }
 
             // Checked every frame, but Dead is set on Die's first step, so Die starts only once.
-            if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !(this.Dead == true)) {
+            if (this.gameObject.GetComponent<Enemy>().Health <= 0 && !(this.Dead == true)) {
                 StartCoroutine_Auto(this.Die());
             }
 
@@ -195,14 +195,14 @@ public class BossOreen : UnityEngine.MonoBehaviour {
             theshot.BroadcastMessage("SetDir", this.Aim);
             // Extra shots as health drops: one shot normally, two below 175 health and three below
             // 100, each 0.5 s apart. The Dead check stops further shots once dying starts.
-            if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 175 && this.Dead != true) {
+            if (this.gameObject.GetComponent<Enemy>().Health < 175 && this.Dead != true) {
                 yield return new UnityEngine.WaitForSeconds(0.5f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
                 theshot.BroadcastMessage("SetDir", this.Aim);
             }
 
-            if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 100 && this.Dead != true) {
+            if (this.gameObject.GetComponent<Enemy>().Health < 100 && this.Dead != true) {
                 yield return new UnityEngine.WaitForSeconds(0.5f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
@@ -299,7 +299,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         this.jumplock = true;
         // Jump attacks also fire once health is below 200 (triple jump's first hop below 150,
         // third below 100). The shot comes 0.1 to 0.2 s into the jump.
-        if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
+        if (this.gameObject.GetComponent<Enemy>().Health < 200) {
             yield return new UnityEngine.WaitForSeconds(0.2f);
             var theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
@@ -319,7 +319,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         this.AILock = true;
         StartCoroutine_Auto(this.Jump2(500));
         this.jumplock = true;
-        if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
+        if (this.gameObject.GetComponent<Enemy>().Health < 200) {
             yield return new UnityEngine.WaitForSeconds(0.2f);
             var theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
@@ -338,7 +338,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         StartCoroutine_Auto(this.Jump2(400));
         this.jumplock = true;
         UnityEngine.GameObject theshot;
-        if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 150) {
+        if (this.gameObject.GetComponent<Enemy>().Health < 150) {
             yield return new UnityEngine.WaitForSeconds(0.1f);
             theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
             theshot.BroadcastMessage("IOwnYou", this.transform);
@@ -356,7 +356,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         if (!(this.Dead == true)) {
             StartCoroutine_Auto(this.Jump3(450));
             this.jumplock = true;
-            if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 200) {
+            if (this.gameObject.GetComponent<Enemy>().Health < 200) {
                 yield return new UnityEngine.WaitForSeconds(0.1f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);
@@ -371,7 +371,7 @@ public class BossOreen : UnityEngine.MonoBehaviour {
         if (!(this.Dead == true)) {
             StartCoroutine_Auto(this.Jump22(550));
             this.jumplock = true;
-            if (((Enemy) this.gameObject.GetComponent(typeof(Enemy))).Health < 100) {
+            if (this.gameObject.GetComponent<Enemy>().Health < 100) {
                 yield return new UnityEngine.WaitForSeconds(0.1f);
                 theshot = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(this.Projectile, this.FirePos.position, UnityEngine.Quaternion.identity);
                 theshot.BroadcastMessage("IOwnYou", this.transform);

@@ -84,7 +84,7 @@ public class BossStreal : MonoBehaviour
 
     public virtual void Start()
     {
-        this.Anim = (Animator)this.Transforms[1].GetComponent(typeof(Animator));
+        this.Anim = this.Transforms[1].GetComponent<Animator>();
     }
 
     public virtual IEnumerator StartFight()
@@ -92,14 +92,14 @@ public class BossStreal : MonoBehaviour
         // Intro order: move Transforms[0] toward Transforms[2], wake Transforms[5], hide
         // Transforms[7], then activate. The AI only starts once Enabled is set at the end.
         this.Transforms[0].SendMessage("MoveToVector", new Vector2(this.Transforms[2].position.x, this.Transforms[2].position.y));
-        ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetBool("Wake", true);
+        this.Transforms[5].GetComponent<Animator>().SetBool("Wake", true);
         yield return new WaitForSeconds(1.5f);
 
         this.Transforms[7].gameObject.active = false;
 
         yield return new WaitForSeconds(0.5f);
 
-        ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetBool("Active", true);
+        this.Transforms[5].GetComponent<Animator>().SetBool("Active", true);
 
         yield return new WaitForSeconds(1);
         this.Anim.SetBool("Active", true);
@@ -124,8 +124,8 @@ public class BossStreal : MonoBehaviour
 
     public virtual void Update()
     {
-        float health = ((Enemy)this.gameObject.GetComponent(typeof(Enemy))).Health;
-        float maxHealth = ((Enemy)this.gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+        float health = this.gameObject.GetComponent<Enemy>().Health;
+        float maxHealth = this.gameObject.GetComponent<Enemy>().MaxHealth;
         // Health ratio divided by 2.7 gives a screen-width fraction. Full health is 1 / 2.7 ≈
         // 0.37, which matches the 0.372 frame width in OnGUI. Half health is about 0.185.
         this.HealthBarLeft = health / maxHealth;
@@ -135,8 +135,8 @@ public class BossStreal : MonoBehaviour
         // HealthBarLeft2 keeps its last value.
         if (this.Transforms[3] != null)
         {
-            health = ((Enemy)this.Transforms[3].GetComponent(typeof(Enemy))).Health;
-            maxHealth = ((Enemy)this.Transforms[3].GetComponent(typeof(Enemy))).MaxHealth;
+            health = this.Transforms[3].GetComponent<Enemy>().Health;
+            maxHealth = this.Transforms[3].GetComponent<Enemy>().MaxHealth;
             this.HealthBarLeft2 = health / maxHealth;
             this.HealthBarLeft2 /= 2.7f;
         }
@@ -203,7 +203,7 @@ public class BossStreal : MonoBehaviour
         }
         // Checked outside Enabled, so the boss can die even before the fight is enabled. Dead is
         // set synchronously at the start of Die, which stops a second Die from starting.
-        if (((Enemy)this.gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !this.Dead)
+        if (this.gameObject.GetComponent<Enemy>().Health <= 0 && !this.Dead)
             this.StartCoroutine(Die());
     }
 
@@ -220,15 +220,15 @@ public class BossStreal : MonoBehaviour
         // resumes faster at 1.1.
         this.Transforms[4].GetComponent<Animation>()["St Circle"].speed = 0;
 
-        ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetInteger("Num", 1);
-        ((Animator)this.Transforms[6].GetComponent(typeof(Animator))).SetInteger("Num", 1);
+        this.Transforms[5].GetComponent<Animator>().SetInteger("Num", 1);
+        this.Transforms[6].GetComponent<Animator>().SetInteger("Num", 1);
 
         this.Transforms[0].SendMessage("ChangeMusic", this.Music);
 
         yield return new WaitForSeconds(2);
 
-        ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetInteger("Num", 2);
-        ((Animator)this.Transforms[6].GetComponent(typeof(Animator))).SetInteger("Num", 2);
+        this.Transforms[5].GetComponent<Animator>().SetInteger("Num", 2);
+        this.Transforms[6].GetComponent<Animator>().SetInteger("Num", 2);
 
         yield return new WaitForSeconds(0.5f);
 
@@ -412,7 +412,7 @@ public class BossStreal : MonoBehaviour
         {
             this.AILock = true;
 
-            ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetBool("Spawn", true);
+            this.Transforms[5].GetComponent<Animator>().SetBool("Spawn", true);
 
 
             // The spawn effect appears at each spawn point 2 s before its minion. Armoured: one
@@ -440,7 +440,7 @@ public class BossStreal : MonoBehaviour
                 }
             }
 
-            ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetBool("Spawn", false);
+            this.Transforms[5].GetComponent<Animator>().SetBool("Spawn", false);
 
             this.AILock = false;
 
@@ -462,8 +462,8 @@ public class BossStreal : MonoBehaviour
 
         this.Anim.SetBool("Dead", this.Dead);
         this.Cutscene.SendMessage("Defeated");
-        ((Animator)this.Transforms[5].GetComponent(typeof(Animator))).SetInteger("Num", 1);
-        ((Animator)this.Transforms[6].GetComponent(typeof(Animator))).SetInteger("Num", 1);
+        this.Transforms[5].GetComponent<Animator>().SetInteger("Num", 1);
+        this.Transforms[6].GetComponent<Animator>().SetInteger("Num", 1);
 
         if (this.TheEnemies[0] != null)
             this.TheEnemies[0].SendMessage("Die");

@@ -408,9 +408,9 @@ public class BossOctopus : MonoBehaviour
 		}
 		// Both effects appear 0.5 units below the centre. This boss leaves no reward, and it is
 		// destroyed about 3 seconds after death.
-		Instantiate (DestroyEffect2, (Vector2)new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the explosion effect.
+		Instantiate (DestroyEffect2, new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the explosion effect.
 		yield return new WaitForSeconds (2); //Waits for 2 seconds.
-		Instantiate (DestroyEffect, (Vector2)new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the destroy effect.
+		Instantiate (DestroyEffect, new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the destroy effect.
 		yield return new WaitForSeconds (1); //Waits for 1 second.
 		Destroy (gameObject); //Destroyes it.
 	}

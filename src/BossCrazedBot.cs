@@ -267,11 +267,11 @@ public class BossCrazedBot : MonoBehaviour
 		Cutscene.SendMessage("Defeated"); //Tells the cutscene it's defeated.
 		// All death spawns are placed 0.5 units below the boss's centre. The reward appears about
 		// 3 seconds after death, just before the boss is destroyed.
-		Instantiate (DestroyEffect2, (Vector2)new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the explosion effect.
+		Instantiate (DestroyEffect2, new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the explosion effect.
 		yield return new WaitForSeconds (2); //Waits for 2 seconds.
-		Instantiate (DestroyEffect, (Vector2)new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the destroy effect.
+		Instantiate (DestroyEffect, new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the destroy effect.
 		yield return new WaitForSeconds (1); //Waits for 1 second.
-		Instantiate (Reward, (Vector2)new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the reward.
+		Instantiate (Reward, new Vector2 (transform.position.x, transform.position.y - 0.5f), Quaternion.identity); //Instantiates the reward.
 		Destroy (gameObject); //Destroyes it.
 	}
 	

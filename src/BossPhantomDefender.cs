@@ -144,7 +144,7 @@ public class BossPhantomDefender : MonoBehaviour
 		if (Moving)
 		{
 			// Push the boss only while it is slower than asked in the move direction
-			if (!(GetComponent<Rigidbody2D>().velocity.x >= (float)MoveSpeed) && (float)MoveSpeed > 0 || !(GetComponent<Rigidbody2D>().velocity.x <= (float)MoveSpeed) && (float)MoveSpeed < 0)
+			if (!(GetComponent<Rigidbody2D>().velocity.x >= MoveSpeed) && MoveSpeed > 0 || !(GetComponent<Rigidbody2D>().velocity.x <= MoveSpeed) && MoveSpeed < 0)
 			{
 				// Force scales with the fixed step, so the push per step stays constant whatever
 				// the frame rate.
@@ -325,9 +325,9 @@ public class BossPhantomDefender : MonoBehaviour
 			TheEnemies[2].SendMessage("Die");
 		}
 		// Play boss death effects//
-		Instantiate(DestroyEffect2, (Vector2)new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
+		Instantiate(DestroyEffect2, new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
 		yield return new WaitForSeconds(2f);
-		Instantiate(DestroyEffect, (Vector2)new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
+		Instantiate(DestroyEffect, new Vector2(transform.position.x, transform.position.y - .5f), Quaternion.identity);
 		// Destroy the boss//
 		Destroy(gameObject);
 	}

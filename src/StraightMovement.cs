@@ -39,7 +39,7 @@ public class StraightMovement : MonoBehaviour
 	{
 		// Objects with a Dangerous component never turn around. The lock ignores repeat calls
 		// within 0.2 seconds.
-		if (fliplock || (bool)(UnityEngine.Object)(Dangerous)GetComponent(typeof(Dangerous)))
+		if (fliplock || GetComponent<Dangerous>())
 		{
 			yield break;
 		}

@@ -84,9 +84,9 @@ public class BossOctopus : MonoBehaviour
 	public virtual void Update () //Executes every frame.
 	{
 		float myhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float myhealth2 = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float maxhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
 		// MaxHealth must be nonzero or the bar width becomes infinite or NaN.
-		HealthBarLeft = myhealth / myhealth2;
+		HealthBarLeft = myhealth / maxhealth;
 		// Full health gives about 0.370 of screen width, matching the 0.372 frame. Half health
 		// gives about 0.185.
 		HealthBarLeft /= 2.7f;

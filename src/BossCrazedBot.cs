@@ -84,10 +84,10 @@ public class BossCrazedBot : MonoBehaviour
 	public virtual void Update () //Executes every frame.
 	{
 		float myhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float myhealth2 = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float maxhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
 		// Health fraction of MaxHealth; MaxHealth must be nonzero or the bar width becomes
 		// infinite or NaN.
-		HealthBarLeft = myhealth / myhealth2;
+		HealthBarLeft = myhealth / maxhealth;
 		// Dividing by 2.7 turns the fraction into a share of screen width: full health gives about
 		// 0.370, close to the 0.372 frame width, and half health gives about 0.185.
 		HealthBarLeft /= 2.7f;

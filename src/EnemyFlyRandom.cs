@@ -68,11 +68,11 @@ public class EnemyFlyRandom : MonoBehaviour {
 		{
 			// Only the component moving the way the enemy faces, or toward the destination, is
 			// capped at FollowSpeed.
-			if (GetComponent<Rigidbody2D>().velocity.x > FollowSpeed && FacingRight) { Vector2 vg = GetComponent<Rigidbody2D>().velocity; vg.x = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vg; }
-			else if (GetComponent<Rigidbody2D>().velocity.x < -FollowSpeed && FacingRight == false) { Vector2 vl = GetComponent<Rigidbody2D>().velocity; vl.x = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vl; }
+			if (GetComponent<Rigidbody2D>().velocity.x > FollowSpeed && FacingRight) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.x = FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
+			else if (GetComponent<Rigidbody2D>().velocity.x < -FollowSpeed && FacingRight == false) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.x = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
 			
-			if(GetComponent<Rigidbody2D>().velocity.y > FollowSpeed && newpos.y > transform.position.y) { Vector2 vd = GetComponent<Rigidbody2D>().velocity; vd.y = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vd; }
-			else if(GetComponent<Rigidbody2D>().velocity.y < -FollowSpeed && newpos.y < transform.position.y) { Vector2 vh = GetComponent<Rigidbody2D>().velocity; vh.y = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vh; }
+			if(GetComponent<Rigidbody2D>().velocity.y > FollowSpeed && newpos.y > transform.position.y) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.y = FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
+			else if(GetComponent<Rigidbody2D>().velocity.y < -FollowSpeed && newpos.y < transform.position.y) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.y = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
 			
 			// Full Acceleration only while both axes are under half FollowSpeed (10 with the
 			// default 20); otherwise half. The force grows with distance from the destination.

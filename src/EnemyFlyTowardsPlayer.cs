@@ -58,11 +58,11 @@ public class EnemyFlyTowardsPlayer : MonoBehaviour {
 			{
 				// Speed caps only apply along the facing direction and toward the target's side
 				// vertically.
-				if (GetComponent<Rigidbody2D>().velocity.x > FollowSpeed && FacingRight) { Vector2 vg = GetComponent<Rigidbody2D>().velocity; vg.x = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vg; }
-				else if (GetComponent<Rigidbody2D>().velocity.x < -FollowSpeed && FacingRight == false) { Vector2 vl = GetComponent<Rigidbody2D>().velocity; vl.x = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vl; }
+				if (GetComponent<Rigidbody2D>().velocity.x > FollowSpeed && FacingRight) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.x = FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
+				else if (GetComponent<Rigidbody2D>().velocity.x < -FollowSpeed && FacingRight == false) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.x = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
 				
-				if(GetComponent<Rigidbody2D>().velocity.y > FollowSpeed && Target.transform.position.y > transform.position.y) { Vector2 vd = GetComponent<Rigidbody2D>().velocity; vd.y = FollowSpeed; GetComponent<Rigidbody2D>().velocity = vd; }
-				else if(GetComponent<Rigidbody2D>().velocity.y < -FollowSpeed && Target.transform.position.y < transform.position.y) { Vector2 vh = GetComponent<Rigidbody2D>().velocity; vh.y = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = vh; }
+				if(GetComponent<Rigidbody2D>().velocity.y > FollowSpeed && Target.transform.position.y > transform.position.y) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.y = FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
+				else if(GetComponent<Rigidbody2D>().velocity.y < -FollowSpeed && Target.transform.position.y < transform.position.y) { Vector2 velocity = GetComponent<Rigidbody2D>().velocity; velocity.y = -FollowSpeed; GetComponent<Rigidbody2D>().velocity = velocity; }
 				
 				// Full Acceleration below half FollowSpeed on both axes, half above; the force is
 				// scaled by distance to the target.

@@ -46,7 +46,7 @@ public class BossOctopus : MonoBehaviour
 	
 	public virtual void Start() 
 	{
-		Anim = (Animator)Sprite.GetComponent(typeof(Animator)); //Gets the sprite's animations.
+		Anim = Sprite.GetComponent<Animator>(); //Gets the sprite's animations.
 	}
 	
 	public virtual void Enable() 
@@ -83,8 +83,8 @@ public class BossOctopus : MonoBehaviour
 
 	public virtual void Update () //Executes every frame.
 	{
-		float myhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float maxhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float myhealth = gameObject.GetComponent<Enemy>().Health;
+		float maxhealth = gameObject.GetComponent<Enemy>().MaxHealth;
 		// MaxHealth must be nonzero or the bar width becomes infinite or NaN.
 		HealthBarLeft = myhealth / maxhealth;
 		// Full health gives about 0.370 of screen width, matching the 0.372 frame. Half health
@@ -215,7 +215,7 @@ public class BossOctopus : MonoBehaviour
 		}
 		
 		// Die sets Dead first, so it starts only once.
-		if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !Dead) 
+		if (gameObject.GetComponent<Enemy>().Health <= 0 && !Dead) 
 		{
 			StartCoroutine (Die());
 		}
@@ -348,11 +348,11 @@ public class BossOctopus : MonoBehaviour
 				Instantiate (SpawnEff, SpawnPos[0].position, Quaternion.identity); //Instantiates the spawn effect.
 				// Health is read separately for the effects and the minions, so damage taken
 				// during the 2-second wait can add a minion that had no effect shown.
-				if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 200) 
+				if (gameObject.GetComponent<Enemy>().Health < 200) 
 				{
 					Instantiate (SpawnEff, SpawnPos[1].position, Quaternion.identity); //Instantiates the spawn effect.
 				}
-				if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 100) 
+				if (gameObject.GetComponent<Enemy>().Health < 100) 
 				{
 					Instantiate (SpawnEff, SpawnPos[2].position, Quaternion.identity); //Instantiates the spawn effect.
 				}
@@ -363,11 +363,11 @@ public class BossOctopus : MonoBehaviour
 				// Each slot is overwritten on a new spawn. Spawn is offered only when all slots
 				// are empty, so no minion already present is dropped from tracking.
 				TheEnemies[0] = (GameObject)Instantiate (Enemies, SpawnPos[0].position, Quaternion.identity); //Instantiates the enemy.
-				if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 200) 
+				if (gameObject.GetComponent<Enemy>().Health < 200) 
 				{
 					TheEnemies[1] = (GameObject)Instantiate (Enemies, SpawnPos[1].position, Quaternion.identity); //Instantiates the enemy.
 				}
-				if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 100) 
+				if (gameObject.GetComponent<Enemy>().Health < 100) 
 				{
 					TheEnemies[2] = (GameObject)Instantiate (Enemies, SpawnPos[2].position, Quaternion.identity); //Instantiates the enemy.
 				}

@@ -41,7 +41,7 @@ public class BossCrazedBot : MonoBehaviour
 	
 	public virtual void Start() 
 	{
-		Anim = (Animator)Sprite.GetComponent(typeof(Animator)); //Gets the sprite's animations.
+		Anim = Sprite.GetComponent<Animator>(); //Gets the sprite's animations.
 	}
 	
 	public virtual void Enable() 
@@ -83,8 +83,8 @@ public class BossCrazedBot : MonoBehaviour
 
 	public virtual void Update () //Executes every frame.
 	{
-		float myhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float maxhealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float myhealth = gameObject.GetComponent<Enemy>().Health;
+		float maxhealth = gameObject.GetComponent<Enemy>().MaxHealth;
 		// Health fraction of MaxHealth; MaxHealth must be nonzero or the bar width becomes
 		// infinite or NaN.
 		HealthBarLeft = myhealth / maxhealth;
@@ -182,7 +182,7 @@ public class BossCrazedBot : MonoBehaviour
 		
 		// Dead is set on Die's first line, so this starts Die only once even though health stays
 		// at or below 0.
-		if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !Dead) 
+		if (gameObject.GetComponent<Enemy>().Health <= 0 && !Dead) 
 		{
 			StartCoroutine (Die());
 		}
@@ -228,7 +228,7 @@ public class BossCrazedBot : MonoBehaviour
 			theshot.BroadcastMessage ("SetDir", Aim); //Gives the shot his move direction.
 			// Health is read again here, so damage taken during the first wait can add the extra
 			// rockets to this same attack.
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 150) 
+			if (gameObject.GetComponent<Enemy>().Health < 150) 
 			{
 				GetComponent<AudioSource>().PlayOneShot (AttackSound); //Plays the sound.
 				yield return new WaitForSeconds (1); //Waiting for a second.
@@ -236,7 +236,7 @@ public class BossCrazedBot : MonoBehaviour
 				theshot.BroadcastMessage ("IOwnYou", transform); //Broadcast's it's owner.
 				theshot.BroadcastMessage ("SetDir", Aim); //Gives the shot his move direction.
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 50) 
+			if (gameObject.GetComponent<Enemy>().Health < 50) 
 			{
 				GetComponent<AudioSource>().PlayOneShot (AttackSound); //Plays the sound.
 				yield return new WaitForSeconds (1); //Waiting for a second.

@@ -74,7 +74,7 @@ public class BossPhantomDefender : MonoBehaviour
 	{
 		// Transforms[6] carries the Animator, while Transforms[1] and [2] are the sprites made
 		// fully transparent until the intro fades them in.
-		Anim = (Animator)Transforms[6].GetComponent(typeof(Animator));
+		Anim = Transforms[6].GetComponent<Animator>();
 		Color firstColor = Transforms[1].GetComponent<SpriteRenderer>().color;
 		firstColor.a = 0;
 		Transforms[1].GetComponent<SpriteRenderer>().color = firstColor;
@@ -92,13 +92,13 @@ public class BossPhantomDefender : MonoBehaviour
 		Transforms[0].SendMessage("FaceRight");
 		Transforms[0].SendMessage("StopMusic");
 		yield return new WaitForSeconds(2f);
-		GameObject player = ((PlayerSpawn)Transforms[0].GetComponent(typeof(PlayerSpawn))).Player;
+		GameObject player = Transforms[0].GetComponent<PlayerSpawn>().Player;
 		// The loop ends only once the Animator brings sprite 1 to full alpha; each FadeIn value
 		// picks the fade matching the side the player faces.
 		while (Transforms[1].GetComponent<SpriteRenderer>().color.a < 1)
 		{
 			// If facing right, trigger the Fade In right animation
-			if (((Player)player.GetComponent(typeof(Player))).FacingRight)
+			if (player.GetComponent<Player>().FacingRight)
 			{
 				Anim.SetInteger("FadeIn", 1);
 				// Let the player turn left
@@ -120,7 +120,7 @@ public class BossPhantomDefender : MonoBehaviour
 		Anim.SetInteger("FadeIn", 0);
 		// The fight does not start until the player faces left, though the player may turn early
 		// with a left push past -0.5 on the axis.
-		while (((Player)player.GetComponent(typeof(Player))).FacingRight)
+		while (player.GetComponent<Player>().FacingRight)
 		{
 			if (!(Input.GetAxis("Horizontal1") >= -.5f))
 			{
@@ -156,8 +156,8 @@ public class BossPhantomDefender : MonoBehaviour
 	// Every frame
 	public virtual void Update()
 	{
-		float health = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float maxHealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float health = gameObject.GetComponent<Enemy>().Health;
+		float maxHealth = gameObject.GetComponent<Enemy>().MaxHealth;
 		// The fraction is divided by 2.7 so full health gives about 0.37 of screen width, matching
 		// the 0.372 frame width in OnGUI; at 150 of 300 health the fill is about 0.185.
 		HealthBarLeft = health / maxHealth;
@@ -255,7 +255,7 @@ public class BossPhantomDefender : MonoBehaviour
 		}
 		// The Dead check keeps Die from being started again on later frames while the death
 		// coroutine runs.
-		if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !Dead)
+		if (gameObject.GetComponent<Enemy>().Health <= 0 && !Dead)
 		{
 			// If health is less then or = to zero the boss is defeated//
 			StartCoroutine(Die());
@@ -290,10 +290,10 @@ public class BossPhantomDefender : MonoBehaviour
 				TheEnemies[0] = (GameObject)Instantiate(Enemies, SpawnPos[0].position, Quaternion.identity);
 				// Lower health summons more minions: one always, two below 300 health, three below
 				// 200.
-				if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 300)
+				if (gameObject.GetComponent<Enemy>().Health < 300)
 				{
 					TheEnemies[1] = (GameObject)Instantiate(Enemies, SpawnPos[1].position, Quaternion.identity);
-					if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 200)
+					if (gameObject.GetComponent<Enemy>().Health < 200)
 					{
 						TheEnemies[2] = (GameObject)Instantiate(Enemies, SpawnPos[2].position, Quaternion.identity);
 					}

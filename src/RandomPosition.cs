@@ -9,11 +9,11 @@ public class RandomPosition : MonoBehaviour
 	public virtual void Start()
 	{
 		// Each axis is shifted independently by a uniform amount within [-range, range].
-		float newX = transform.position.x + UnityEngine.Random.Range(0f - range, range);
+		float newX = transform.position.x + UnityEngine.Random.Range(-range, range);
 		Vector3 position = transform.position;
 		position.x = newX;
 		transform.position = position;
-		float newY = transform.position.y + UnityEngine.Random.Range(0f - range, range);
+		float newY = transform.position.y + UnityEngine.Random.Range(-range, range);
 		Vector3 position2 = transform.position;
 		position2.y = newY;
 		transform.position = position2;

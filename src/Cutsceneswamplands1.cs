@@ -117,9 +117,8 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		}
 		YohnAnim.SetBool("Walk", true);
 		// Flipping the sign of scale x turns Yohn around before he walks back right.
-		var a = -(Yohn.transform.localScale.x);
 		var x = Yohn.transform.localScale;
-		x.x = a;
+		x.x = -x.x;
 		Yohn.transform.localScale = x;
 		wait = 2.6f;
 		while (wait > 0)
@@ -155,9 +154,8 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 			yield return null;
 		}
 		// A scale x of 1 points Pi one fixed way rather than flipping its current facing.
-		var a = 1;
 		var x = Pi.transform.localScale;
-		x.x = a;
+		x.x = 1;
 		Pi.transform.localScale = x;
 		Playerspawn.SendMessage("NewText", Text4);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
@@ -273,9 +271,8 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 			yield return null;
 		}
 		// A scale x of -1 points Pauline left, matching her -3 velocity.
-		var a = -1;
 		var x = Pauline.transform.localScale;
-		x.x = a;
+		x.x = -1;
 		Pauline.transform.localScale = x;
 		PaulineAnim.SetBool("Moving", true);
 		var wait = 2f;

@@ -117,9 +117,9 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		}
 		YohnAnim.SetBool("Walk", true);
 		// Flipping the sign of scale x turns Yohn around before he walks back right.
-		var x = Yohn.transform.localScale;
-		x.x = -x.x;
-		Yohn.transform.localScale = x;
+		var scale = Yohn.transform.localScale;
+		scale.x = -scale.x;
+		Yohn.transform.localScale = scale;
 		wait = 2.6f;
 		while (wait > 0)
 		{
@@ -154,9 +154,9 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 			yield return null;
 		}
 		// A scale x of 1 points Pi one fixed way rather than flipping its current facing.
-		var x = Pi.transform.localScale;
-		x.x = 1;
-		Pi.transform.localScale = x;
+		var scale = Pi.transform.localScale;
+		scale.x = 1;
+		Pi.transform.localScale = scale;
 		Playerspawn.SendMessage("NewText", Text4);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[2]);
@@ -271,9 +271,9 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 			yield return null;
 		}
 		// A scale x of -1 points Pauline left, matching her -3 velocity.
-		var x = Pauline.transform.localScale;
-		x.x = -1;
-		Pauline.transform.localScale = x;
+		var scale = Pauline.transform.localScale;
+		scale.x = -1;
+		Pauline.transform.localScale = scale;
 		PaulineAnim.SetBool("Moving", true);
 		var wait = 2f;
 		while (wait > 0)

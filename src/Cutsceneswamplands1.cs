@@ -57,9 +57,9 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		// Cutscene to Cutscene3 are only usable on it.
 		if (num == 0)
 		{
-			YohnAnim = ((UnityEngine.Animator)Yohn.GetComponent(typeof(UnityEngine.Animator)));
-			PiAnim = ((UnityEngine.Animator)Pi.GetComponent(typeof(UnityEngine.Animator)));
-			PaulineAnim = ((UnityEngine.Animator)Pauline.GetComponent(typeof(UnityEngine.Animator)));
+			YohnAnim = Yohn.GetComponent<UnityEngine.Animator>();
+			PiAnim = Pi.GetComponent<UnityEngine.Animator>();
+			PaulineAnim = Pauline.GetComponent<UnityEngine.Animator>();
 		}
 	}
 	/// <summary>
@@ -93,7 +93,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Textmanager.SendMessage("SetMugshot", Mugshots[0]);
 		// Each wait polls TextNum, the page the text manager has reached; the thresholds must
 		// match the number of pages in that text array.
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 1)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 1)
 		{
 			yield return null;
 		}
@@ -103,7 +103,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Textmanager.SendMessage("NewText", Text3);
 		Textmanager.SendMessage("SetMugshot", Mugshots[1]);
 		Playerspawn.SendMessage("NewItemSound");
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 1)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 1)
 		{
 			yield return null;
 		}
@@ -111,7 +111,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Playerspawn.SendMessage("NewText", Text2);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[0]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 6)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 6)
 		{
 			yield return null;
 		}
@@ -162,17 +162,17 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Textmanager.SendMessage("SetMugshot", Mugshots[2]);
 		// The portrait changes on chosen pages: page 3 uses Mugshots[3], then back to Mugshots[2]
 		// from page 4 up to 10.
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 3)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 3)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[3]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 4)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 4)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[2]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 10)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 10)
 		{
 			yield return null;
 		}
@@ -206,67 +206,67 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Playerspawn.SendMessage("NewText", Text5);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[6]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 1)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 1)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[4]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 2)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 2)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[7]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 3)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 3)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[5]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 5)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 5)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[8]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 8)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 8)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[5]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 9)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 9)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[3]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 10)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 10)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[5]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 12)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 12)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[3]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 13)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 13)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[6]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 14)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 14)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[7]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 15)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 15)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[4]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 16)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 16)
 		{
 			yield return null;
 		}
 		Textmanager.SendMessage("SetMugshot", Mugshots[5]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 17)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 17)
 		{
 			yield return null;
 		}
@@ -308,7 +308,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Playerspawn.SendMessage("NewText", Text);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[0]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 6)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 6)
 		{
 			yield return null;
 		}
@@ -336,7 +336,7 @@ public class Cutsceneswamplands1 : UnityEngine.MonoBehaviour
 		Playerspawn.SendMessage("NewText", Text2);
 		Textmanager.SendMessage("TextManagerDontEnableControl2");
 		Textmanager.SendMessage("SetMugshot", Mugshots[1]);
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum < 12)
+		while (Textmanager.GetComponent<TextManager>().TextNum < 12)
 		{
 			yield return null;
 		}

@@ -49,7 +49,7 @@ public class CutscenePi : MonoBehaviour
 		Textmanager = GameObject.Find("TextManager");
 		// BravioBoss must be assigned in the inspector even when the scene is skipped, because
 		// this line runs after the Destroy call above.
-		BravioAnim = (Animator)BravioBoss.GetComponent(typeof(Animator));
+		BravioAnim = BravioBoss.GetComponent<Animator>();
 	}
 
 	/// <summary>
@@ -252,7 +252,7 @@ public class CutscenePi : MonoBehaviour
 		while(Textmanager.GetComponent<TextManager>().TextNum < 8)
 			yield return null;
 		
-		((Animator)Pi.GetComponent(typeof(Animator))).SetBool("Moving", true);
+		Pi.GetComponent<Animator>().SetBool("Moving", true);
 		
 		wait = 4;
 

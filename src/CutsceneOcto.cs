@@ -57,7 +57,7 @@ public class CutsceneOcto : MonoBehaviour
 
 	private int TextNum()
 	{
-		return ((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum;
+		return Textmanager.GetComponent<TextManager>().TextNum;
 	}
 
 	public virtual IEnumerator Cutscene()
@@ -122,7 +122,7 @@ public class CutsceneOcto : MonoBehaviour
 		Playerspawn.SendMessage("FadeIn");
 		yield return new WaitForSeconds(2f);
 		Pauline.gameObject.SetActive(true);
-		Animator paulineAnim = (Animator)Pauline.GetComponent(typeof(Animator));
+		Animator paulineAnim = Pauline.GetComponent<Animator>();
 		paulineAnim.SetBool("Moving", true);
 		float wait = 2.5f;
 		// Moves by elapsed time, not distance: about 2.5 s at 3 units/s is about 7.5 units right.

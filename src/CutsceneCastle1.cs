@@ -52,13 +52,13 @@ public class CutsceneCastle1 : MonoBehaviour
 			}
 			Playerspawn = GameObject.Find("Playerspawn");
 			Textmanager = GameObject.Find("TextManager");
-			ButlerAnim = (Animator)Butler.GetComponent(typeof(Animator));
+			ButlerAnim = Butler.GetComponent<Animator>();
 		}
 	}
 
 	private int TextNum()
 	{
-		return ((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum;
+		return Textmanager.GetComponent<TextManager>().TextNum;
 	}
 
 	private void FlipButler()

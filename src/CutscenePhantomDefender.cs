@@ -52,7 +52,7 @@ public class CutscenePhantomDefender : MonoBehaviour
 
 	private int TextNum()
 	{
-		return ((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum;
+		return Textmanager.GetComponent<TextManager>().TextNum;
 	}
 
 	public virtual void Cutscene()
@@ -90,7 +90,7 @@ public class CutscenePhantomDefender : MonoBehaviour
 		{
 			yield return null;
 		}
-		Animator walkerAnim = (Animator)Transforms[3].GetComponent(typeof(Animator));
+		Animator walkerAnim = Transforms[3].GetComponent<Animator>();
 		walkerAnim.SetBool("Moving", true);
 		// The walker goes left at 3 units/s until it passes Transforms[5]; if that mark lies to
 		// the right, the loop exits at once.

@@ -55,7 +55,7 @@ public class CutsceneCrazedBot : MonoBehaviour
 
 	private int TextNum()
 	{
-		return ((TextManager)Textmanager.GetComponent(typeof(TextManager))).TextNum;
+		return Textmanager.GetComponent<TextManager>().TextNum;
 	}
 
 	public virtual IEnumerator Cutscene()

@@ -27,7 +27,7 @@ public class CutsceneIntro : MonoBehaviour
 	{
 		// Transforms is indexed by role: 0 and 3 are objects swapped in turn, 1 takes player
 		// messages, and 2 holds the TextManager.
-		return ((TextManager)Transforms[2].GetComponent(typeof(TextManager))).TextNum;
+		return Transforms[2].GetComponent<TextManager>().TextNum;
 	}
 
 	public virtual IEnumerator Start()

@@ -39,7 +39,7 @@ public class ProgressDependant : MonoBehaviour
 	public virtual void Start()
 	{
 		// Falls back to this object's own transform when no target is assigned.
-		if ((UnityEngine.Object)obj == (UnityEngine.Object)(object)null)
+		if (obj == null)
 		{
 			obj = base.transform;
 		}
@@ -92,22 +92,22 @@ public class ProgressDependant : MonoBehaviour
 			{
 				if (Disable)
 				{
-					if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Renderer>() != null)
 					{
 						GetComponent<Renderer>().enabled = false;
 					}
-					if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Collider2D>() != null)
 					{
 						GetComponent<Collider2D>().enabled = false;
 					}
 				}
 				else
 				{
-					if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Renderer>() != null)
 					{
 						GetComponent<Renderer>().enabled = true;
 					}
-					if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Collider2D>() != null)
 					{
 						GetComponent<Collider2D>().enabled = true;
 					}
@@ -118,22 +118,22 @@ public class ProgressDependant : MonoBehaviour
 			{
 				if (Disable)
 				{
-					if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Renderer>() != null)
 					{
 						GetComponent<Renderer>().enabled = false;
 					}
-					if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Collider2D>() != null)
 					{
 						GetComponent<Collider2D>().enabled = false;
 					}
 				}
 				else
 				{
-					if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Renderer>() != null)
 					{
 						GetComponent<Renderer>().enabled = true;
 					}
-					if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+					if (gameObject.GetComponent<Collider2D>() != null)
 					{
 						GetComponent<Collider2D>().enabled = true;
 					}
@@ -143,21 +143,21 @@ public class ProgressDependant : MonoBehaviour
 			// No condition matched here, so the Disable setting is applied in reverse.
 			if (!Disable)
 			{
-				if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+				if (gameObject.GetComponent<Renderer>() != null)
 				{
 					GetComponent<Renderer>().enabled = false;
 				}
-				if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+				if (gameObject.GetComponent<Collider2D>() != null)
 				{
 					GetComponent<Collider2D>().enabled = false;
 				}
 				return;
 			}
-			if ((UnityEngine.Object)gameObject.GetComponent<Renderer>() != (UnityEngine.Object)(object)null)
+			if (gameObject.GetComponent<Renderer>() != null)
 			{
 				GetComponent<Renderer>().enabled = true;
 			}
-			if ((UnityEngine.Object)gameObject.GetComponent<Collider2D>() != (UnityEngine.Object)(object)null)
+			if (gameObject.GetComponent<Collider2D>() != null)
 			{
 				GetComponent<Collider2D>().enabled = true;
 			}

@@ -51,7 +51,7 @@ public class KeyBlock : MonoBehaviour
         this.Textmanager = GameObject.Find("TextManager");
 
         // An opened block stays hidden on later loads.
-        if (PlayerPrefs.GetInt(RuntimeServices.op_Addition(this.LockName, "KeyBlock")) == 1)
+        if (PlayerPrefs.GetInt(this.LockName + "KeyBlock") == 1)
             this.gameObject.active = false;
 
         // An unlocked but unopened lock opens on the next Talk without needing the key.
@@ -85,7 +85,7 @@ public class KeyBlock : MonoBehaviour
     /// </summary>
     public virtual void Open2()
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(this.LockName, "KeyBlock"), 1);
+        PlayerPrefs.SetInt(this.LockName + "KeyBlock", 1);
 
         if (this.OtherKeyBlocks.Length > 0 && this.OtherKeyBlocks[0] != null)
         {

@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class PuzzleRainhalls : MonoBehaviour {
 
-	int num;
+	int choice;
 	
 	public Transform[] stuff;
 	
-	public void Switch(int thenum)
+	public void Switch(int switchNum)
 	{
-		num = thenum;
-		if (num == 0)
+		choice = switchNum;
+		if (choice == 0)
 		{
 			var Z = -8.0f;
 			var POS = stuff[0].transform.position;
@@ -27,7 +27,7 @@ public class PuzzleRainhalls : MonoBehaviour {
 			stuff[7].gameObject.active = true;
 			stuff[8].gameObject.active = false;
 		}
-		else if (num == 1)
+		else if (choice == 1)
 		{
 			var Z2 = 0.0f;
 			var POS2 = stuff[0].transform.position;
@@ -41,7 +41,7 @@ public class PuzzleRainhalls : MonoBehaviour {
 			stuff[7].gameObject.active = false;
 			stuff[8].gameObject.active = true;
 		}
-		else if (num == 2)
+		else if (choice == 2)
 		{
 			var Z3 = -16.0f;
 			var POS3 = stuff[0].transform.position;

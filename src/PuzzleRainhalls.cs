@@ -15,9 +15,8 @@ public class PuzzleRainhalls : MonoBehaviour {
 		choice = switchNum;
 		if (choice == 0)
 		{
-			var Z = -8.0f;
 			var POS = stuff[0].transform.position;
-			POS.y = Z;
+			POS.y = -8.0f;
 			stuff[0].transform.position = POS;
 			stuff[1].SendMessage("Unactive");
 			stuff[2].SendMessage("Active");
@@ -29,9 +28,8 @@ public class PuzzleRainhalls : MonoBehaviour {
 		}
 		else if (choice == 1)
 		{
-			var Z2 = 0.0f;
 			var POS2 = stuff[0].transform.position;
-			POS2.y = Z2;
+			POS2.y = 0.0f;
 			stuff[0].transform.position = POS2;
 			stuff[1].SendMessage("Active");
 			stuff[2].SendMessage("Unactive");
@@ -43,9 +41,8 @@ public class PuzzleRainhalls : MonoBehaviour {
 		}
 		else if (choice == 2)
 		{
-			var Z3 = -16.0f;
 			var POS3 = stuff[0].transform.position;
-			POS3.y = Z3;
+			POS3.y = -16.0f;
 			stuff[0].transform.position = POS3;
 			stuff[1].SendMessage("Active");
 			stuff[2].SendMessage("Active");

@@ -24,7 +24,7 @@ public class Door : MonoBehaviour
 
     public void Start()
     {
-        Anim = GetComponent(typeof(Animator)) as Animator;
+        Anim = GetComponent<Animator>();
         Playerspawn = GameObject.Find("Playerspawn");
         Textmanager = GameObject.Find("TextManager");
     }

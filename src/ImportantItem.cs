@@ -31,7 +31,7 @@ public class ImportantItem : MonoBehaviour
 
     public virtual void Start()
     {
-        this.Anim = (Animator)this.GetComponent(typeof(Animator));
+        this.Anim = this.GetComponent<Animator>();
         this.Playerspawn = GameObject.Find("Playerspawn");
         this.Textmanager = GameObject.Find("TextManager");
 

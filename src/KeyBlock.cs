@@ -46,7 +46,7 @@ public class KeyBlock : MonoBehaviour
 
     public virtual void Start()
     {
-        this.Anim = (Animator)this.GetComponent(typeof(Animator));
+        this.Anim = this.GetComponent<Animator>();
         this.Playerspawn = GameObject.Find("Playerspawn");
         this.Textmanager = GameObject.Find("TextManager");
 

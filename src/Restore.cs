@@ -38,12 +38,12 @@ public class Restore : MonoBehaviour
 		Textmanager.SendMessage("SetAnswerA", "Yes");
 		Textmanager.SendMessage("SetAnswerB", "No");
 		// An Answer of 0 means the question is still open, so this polls once per frame.
-		while (((TextManager)Textmanager.GetComponent(typeof(TextManager))).Answer == 0)
+		while (Textmanager.GetComponent<TextManager>().Answer == 0)
 		{
 			yield return null;
 		}
 		// An Answer of 1 means the first choice, "Yes". Any other answer does nothing.
-		if (((TextManager)Textmanager.GetComponent(typeof(TextManager))).Answer == 1)
+		if (Textmanager.GetComponent<TextManager>().Answer == 1)
 		{
 			if (Save)
 			{

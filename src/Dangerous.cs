@@ -11,7 +11,7 @@ public class Dangerous : UnityEngine.MonoBehaviour
 	{
 		previouspos = HitDetectPos.position;
 		// Waits one frame before switching on, so objects spawned the same frame are set up first.
-		yield return (object)default(float);
+		yield return default(float);
 		if (!( Disabled )) 
 		{
 			on = true;
@@ -53,15 +53,15 @@ public class Dangerous : UnityEngine.MonoBehaviour
 			// Adds a second check at the midpoint of the last and current position, so fast movers
 			// are less likely to pass through a thin target.
 			previouspos = previouspos + (HitDetectPos.position - previouspos) / 2;
-			hitTargets = ((UnityEngine.Collider2D[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Collider2D), (System.Array)(hitTargets), (System.Array)(UnityEngine.Physics2D.OverlapCircleAll(previouspos, HitBoxRange, WhatIsHittable))));
-			if (((System.Array)hitTargets).Length > 0)
+			hitTargets = ((UnityEngine.Collider2D[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Collider2D), hitTargets, UnityEngine.Physics2D.OverlapCircleAll(previouspos, HitBoxRange, WhatIsHittable)));
+			if (hitTargets.Length > 0)
 			{
-				for(var hitTarget = 0; hitTarget < ((System.Array)hitTargets).Length; hitTarget++)
+				for(var hitTarget = 0; hitTarget < hitTargets.Length; hitTarget++)
 				{
 					// The owner and this object never take the hit.
-					if (((UnityEngine.Component)hitTargets[hitTarget]).transform != Owner && ((UnityEngine.Component)hitTargets[hitTarget]).gameObject != this.gameObject)
+					if (hitTargets[hitTarget].transform != Owner && hitTargets[hitTarget].gameObject != this.gameObject)
 					{
-						this.Hit(((UnityEngine.Component)hitTargets[hitTarget]).gameObject);
+						this.Hit(hitTargets[hitTarget].gameObject);
 					}
 				}
 			}

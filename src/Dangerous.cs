@@ -56,12 +56,12 @@ public class Dangerous : UnityEngine.MonoBehaviour
 			hitTargets = ((UnityEngine.Collider2D[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(UnityEngine.Collider2D), hitTargets, UnityEngine.Physics2D.OverlapCircleAll(previouspos, HitBoxRange, WhatIsHittable)));
 			if (hitTargets.Length > 0)
 			{
-				for(var hitTarget = 0; hitTarget < hitTargets.Length; hitTarget++)
+				for(var i = 0; i < hitTargets.Length; i++)
 				{
 					// The owner and this object never take the hit.
-					if (hitTargets[hitTarget].transform != Owner && hitTargets[hitTarget].gameObject != this.gameObject)
+					if (hitTargets[i].transform != Owner && hitTargets[i].gameObject != this.gameObject)
 					{
-						this.Hit(hitTargets[hitTarget].gameObject);
+						this.Hit(hitTargets[i].gameObject);
 					}
 				}
 			}

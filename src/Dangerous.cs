@@ -270,14 +270,14 @@ public class Dangerous : UnityEngine.MonoBehaviour
 	/// <summary>
 	/// Takes the owner of the reflector, or none if it has no Dangerous or no owner.
 	/// </summary>
-	public virtual void Reflect(UnityEngine.GameObject obj)
+	public virtual void Reflect(UnityEngine.GameObject reflector)
 	{
-		if ((Dangerous) obj.GetComponent(typeof(Dangerous)) != null)
+		if ((Dangerous) reflector.GetComponent(typeof(Dangerous)) != null)
 		{
-			if (((Dangerous) obj.GetComponent(typeof(Dangerous))).Owner != null)
+			if (((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner != null)
 			{
-				this.Owner = ((Dangerous) obj.GetComponent(typeof(Dangerous))).Owner;
-				if (((Dangerous) obj.GetComponent(typeof(Dangerous))).Owner.tag == "Player")
+				this.Owner = ((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner;
+				if (((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner.tag == "Player")
 				{
 					this.OwnedByPlayer = true;
 				}

@@ -143,11 +143,11 @@ public class Projectile : MonoBehaviour
 		{
 			// A flip happens only when the x scale is exactly 1 or -1 and does not match the
 			// horizontal direction.
-			if (!((float)transform.localScale.x != 1f || MoveDir == 0 || MoveDir >= 2))
+			if (!(transform.localScale.x != 1f || MoveDir == 0 || MoveDir >= 2))
 			{
 				FlipHorizontal();
 			}
-			else if (!((double)transform.localScale.x != -1.0 || MoveDir == 1 || MoveDir >= 2))
+			else if (!(transform.localScale.x != -1f || MoveDir == 1 || MoveDir >= 2))
 			{
 				FlipHorizontal();
 			}

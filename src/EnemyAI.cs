@@ -148,7 +148,7 @@ public class EnemyAI : MonoBehaviour
 		if (ActiveNow)
 		{
 	        if (Groundcheck != null)
-	            Grounded = (bool) Physics2D.OverlapCircle(Groundcheck.position, .1f, WhatIsGround);
+	            Grounded = Physics2D.OverlapCircle(Groundcheck.position, .1f, WhatIsGround);
 	
 	        if (Moving && !attacking)
 	            GetComponent<Rigidbody2D>().velocity = new Vector2(TheMoveSpeed, GetComponent<Rigidbody2D>().velocity.y);

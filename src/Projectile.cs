@@ -69,9 +69,8 @@ public class Projectile : MonoBehaviour
 
 	public virtual void FlipHorizontal()
 	{
-		float flippedX = -transform.localScale.x;
 		Vector3 localScale = transform.localScale;
-		localScale.x = flippedX;
+		localScale.x = -transform.localScale.x;
 		transform.localScale = localScale;
 	}
 

@@ -23,8 +23,7 @@ public class FlashGrow : MonoBehaviour
         Color color = this.GetComponent<Renderer>().material.color;
         // After three seconds alpha falls by one per second, so an opaque material turns fully
         // transparent about one second later.
-        float a = this.GetComponent<Renderer>().material.color.a - ((1) * Time.deltaTime);
-        color.a = a;
+        color.a = this.GetComponent<Renderer>().material.color.a - ((1) * Time.deltaTime);
         this.GetComponent<Renderer>().material.color = color;
     }
 }

@@ -17,25 +17,25 @@ public class DamageText : UnityEngine.MonoBehaviour
 	{
 		// Both texts get the same leading minus, even when the colour marks a heal.
 		var a = newtext.ToString();
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).text = "-" + a;
-		((UnityEngine.TextMesh)othertext.GetComponent(typeof(UnityEngine.TextMesh))).text = "-" + a;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().text = "-" + a;
+		othertext.GetComponent<UnityEngine.TextMesh>().text = "-" + a;
 	}
 	public virtual void CriticalHit()
 	{
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.yellow;
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).characterSize = ((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).characterSize * 2;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.yellow;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().characterSize = this.gameObject.GetComponent<UnityEngine.TextMesh>().characterSize * 2;
 	}
 	public virtual void PlayerDMG()
 	{
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.red;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.red;
 	}
 	public virtual void PlayerHeal()
 	{
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.green;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.green;
 	}
 	public virtual void PlayerAir()
 	{
-		((UnityEngine.TextMesh)this.gameObject.GetComponent(typeof(UnityEngine.TextMesh))).GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.blue;
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().GetComponent<UnityEngine.Renderer>().material.color = UnityEngine.Color.blue;
 	}
 	public virtual void Update()
 	{

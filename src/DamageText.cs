@@ -13,12 +13,12 @@ public class DamageText : UnityEngine.MonoBehaviour
 		yield return new UnityEngine.WaitForSeconds(0.8f);
 		UnityEngine.Object.Destroy(this.gameObject);
 	}
-	public virtual void ChangeText(int newtext)
+	public virtual void ChangeText(int amount)
 	{
 		// Both texts get the same leading minus, even when the colour marks a heal.
-		var a = newtext.ToString();
-		this.gameObject.GetComponent<UnityEngine.TextMesh>().text = "-" + a;
-		othertext.GetComponent<UnityEngine.TextMesh>().text = "-" + a;
+		var amountText = amount.ToString();
+		this.gameObject.GetComponent<UnityEngine.TextMesh>().text = "-" + amountText;
+		othertext.GetComponent<UnityEngine.TextMesh>().text = "-" + amountText;
 	}
 	public virtual void CriticalHit()
 	{

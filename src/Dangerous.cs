@@ -77,7 +77,7 @@ public class Dangerous : UnityEngine.MonoBehaviour
 			
 			// An EnemyHitbox sends the hit to its Enemy, so tag and owner checks use the enemy
 			// itself.
-			if ((EnemyHitbox) hitTarget.GetComponent(typeof(EnemyHitbox)) != null) hitTarget = ((EnemyHitbox) hitTarget.GetComponent(typeof(EnemyHitbox))).Enemy;
+			if (hitTarget.GetComponent<EnemyHitbox>() != null) hitTarget = hitTarget.GetComponent<EnemyHitbox>().Enemy;
 			
 			if (hitTarget.transform != Owner && hitTarget.gameObject != this.gameObject)
 			{
@@ -90,13 +90,13 @@ public class Dangerous : UnityEngine.MonoBehaviour
 					if (OwnedByPlayer == true && hitTarget.tag != "Player" || OwnedByPlayer == false)
 					{
 						//Check if this is the owner of the dangerous object
-						if ((Dangerous) hitTarget.GetComponent(typeof(Dangerous)) != null)
+						if (hitTarget.GetComponent<Dangerous>() != null)
 						{
-							if (((Dangerous) hitTarget.GetComponent(typeof(Dangerous))).Owner == Owner)
+							if (hitTarget.GetComponent<Dangerous>().Owner == Owner)
 							{
 								owncheck = false;
 							}
-							if (owncheck == true && (Projectile) hitTarget.GetComponent(typeof(Projectile)) != null && Reflective == false)
+							if (owncheck == true && hitTarget.GetComponent<Projectile>() != null && Reflective == false)
 							{
 								if (DestroyOnImpactWithOtherProjectiles == false)
 								{
@@ -109,11 +109,11 @@ public class Dangerous : UnityEngine.MonoBehaviour
 							}
 						}
 						//Reflection
-						if ((Projectile) hitTarget.GetComponent(typeof(Projectile)) != null && (Dangerous) hitTarget.GetComponent(typeof(Dangerous)) != null && Reflective == true)
+						if (hitTarget.GetComponent<Projectile>() != null && hitTarget.GetComponent<Dangerous>() != null && Reflective == true)
 						{
 							// Reflects projectiles from another owner; the target takes this
 							// object's owner, and reflected shots later deal double damage.
-							if (((Dangerous) hitTarget.GetComponent(typeof(Dangerous))).Owner != Owner || (Owner == null && ((Dangerous) hitTarget.GetComponent(typeof(Dangerous))).Owner != null && owncheck != false))
+							if (hitTarget.GetComponent<Dangerous>().Owner != Owner || (Owner == null && hitTarget.GetComponent<Dangerous>().Owner != null && owncheck != false))
 							{
 								hitTarget.SendMessage("Reflect", this.gameObject);
 								if (UseIgnoring == true)
@@ -171,7 +171,7 @@ public class Dangerous : UnityEngine.MonoBehaviour
 							}
 							else
 							{
-								var CoreTransform = ((Dependant) hitTarget.GetComponent(typeof(Dependant))).theObject;
+								var CoreTransform = hitTarget.GetComponent<Dependant>().theObject;
 								CoreTransform.SendMessage("DMG", Damage * 3);
 							}
 							
@@ -272,12 +272,12 @@ public class Dangerous : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Reflect(UnityEngine.GameObject reflector)
 	{
-		if ((Dangerous) reflector.GetComponent(typeof(Dangerous)) != null)
+		if (reflector.GetComponent<Dangerous>() != null)
 		{
-			if (((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner != null)
+			if (reflector.GetComponent<Dangerous>().Owner != null)
 			{
-				this.Owner = ((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner;
-				if (((Dangerous) reflector.GetComponent(typeof(Dangerous))).Owner.tag == "Player")
+				this.Owner = reflector.GetComponent<Dangerous>().Owner;
+				if (reflector.GetComponent<Dangerous>().Owner.tag == "Player")
 				{
 					this.OwnedByPlayer = true;
 				}

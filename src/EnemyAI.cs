@@ -60,7 +60,7 @@ public class EnemyAI : MonoBehaviour
 	public void Start()
     {
         // Sprite must carry a Renderer and an Animator; Update uses both without a null check.
-        Anim = Sprite.GetComponent(typeof(Animator)) as Animator;
+        Anim = Sprite.GetComponent<Animator>();
     }
 
     public void Flip()

@@ -169,23 +169,23 @@ public class Projectile : MonoBehaviour
 			if (MoveDir == 5)
 			{
 				transform.localEulerAngles = new Vector3(0f, 0f, -45f);
-				Vector3 localScale2 = transform.localScale;
-				localScale2.x = 1f;
-				transform.localScale = localScale2;
+				Vector3 localScale = transform.localScale;
+				localScale.x = 1f;
+				transform.localScale = localScale;
 			}
 			if (MoveDir == 6)
 			{
 				transform.localEulerAngles = new Vector3(0f, 0f, -45f);
-				Vector3 localScale3 = transform.localScale;
-				localScale3.x = -1f;
-				transform.localScale = localScale3;
+				Vector3 localScale = transform.localScale;
+				localScale.x = -1f;
+				transform.localScale = localScale;
 			}
 			if (MoveDir == 7)
 			{
 				transform.localEulerAngles = new Vector3(0f, 0f, 45f);
-				Vector3 localScale4 = transform.localScale;
-				localScale4.x = -1f;
-				transform.localScale = localScale4;
+				Vector3 localScale = transform.localScale;
+				localScale.x = -1f;
+				transform.localScale = localScale;
 			}
 		}
 		// Destroyed once it is more than 15 units from the main camera on either axis.

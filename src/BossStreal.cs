@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Boss controller: the intro sequence, a random attack choice on a cooldown, an armoured first

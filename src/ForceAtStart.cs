@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Gives a Rigidbody2D one random push on Start: x in ±StartForce.x, y between half and all of

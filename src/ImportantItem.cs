@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// One-time upgrade pickup. It stays collected across sessions through a PlayerPrefs flag keyed by

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Pickup that applies its nonzero Health, Missiles and XP amounts to the first Player collider

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Key-locked block. PlayerPrefs LockName records that the lock was unlocked, and LockName +

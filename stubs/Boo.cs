@@ -1,5 +1,5 @@
-// Stand-in for the Boo language runtime (not Boo.Lang itself): the two RuntimeServices helpers the
-// compiled scripts call. Declaring Boo.Lang.Runtime also gives the Boo.Lang namespace for `using`.
+// Stand-in for the Boo language runtime (not Boo.Lang itself): the RuntimeServices helper the
+// compiled scripts call.
 using System;
 
 namespace Boo.Lang.Runtime
@@ -14,7 +14,5 @@ namespace Boo.Lang.Runtime
 			Array.Copy(rhs, 0, r, lhs.Length, rhs.Length);
 			return r;
 		}
-
-		public static string op_Addition(string lhs, string rhs) => lhs + rhs;
 	}
 }

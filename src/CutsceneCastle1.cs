@@ -35,25 +35,18 @@ public class CutsceneCastle1 : MonoBehaviour
 
 	public Transform[] Poses;
 
-	public CutsceneCastle1()
-	{
-	}
-
 	public virtual void Start()
 	{
-		checked
+		// Destroy takes effect at the end of the frame, so the Find calls below still run for
+		// a finished scene; Poses[2] is detached first so it survives the destruction.
+		if (PlayerPrefs.GetInt("Castle1") == 1)
 		{
-			// Destroy takes effect at the end of the frame, so the Find calls below still run for
-			// a finished scene; Poses[2] is detached first so it survives the destruction.
-			if (PlayerPrefs.GetInt("Castle1") == 1)
-			{
-				Poses[2].parent = null;
-				UnityEngine.Object.Destroy(gameObject);
-			}
-			Playerspawn = GameObject.Find("Playerspawn");
-			Textmanager = GameObject.Find("TextManager");
-			ButlerAnim = Butler.GetComponent<Animator>();
+			Poses[2].parent = null;
+			UnityEngine.Object.Destroy(gameObject);
 		}
+		Playerspawn = GameObject.Find("Playerspawn");
+		Textmanager = GameObject.Find("TextManager");
+		ButlerAnim = Butler.GetComponent<Animator>();
 	}
 
 	private int TextNum()

@@ -29,28 +29,21 @@ public class CutsceneCrazedBot : MonoBehaviour
 
 	public GameObject Launcher;
 
-	public CutsceneCrazedBot()
-	{
-	}
-
 	public virtual void Start()
 	{
-		checked
+		// Having the launcher skips everything; otherwise a Progress of 2 or more respawns the
+		// reward at Pos without the fight.
+		if (PlayerPrefs.GetInt("HasLauncher") == 1)
 		{
-			// Having the launcher skips everything; otherwise a Progress of 2 or more respawns the
-			// reward at Pos without the fight.
-			if (PlayerPrefs.GetInt("HasLauncher") == 1)
-			{
-				UnityEngine.Object.Destroy(gameObject);
-			}
-			else if (PlayerPrefs.GetInt("Progress") >= 2)
-			{
-				UnityEngine.Object.Instantiate(Launcher, Pos.position, Quaternion.identity);
-				UnityEngine.Object.Destroy(gameObject);
-			}
-			Playerspawn = GameObject.Find("Playerspawn");
-			Textmanager = GameObject.Find("TextManager");
+			UnityEngine.Object.Destroy(gameObject);
 		}
+		else if (PlayerPrefs.GetInt("Progress") >= 2)
+		{
+			UnityEngine.Object.Instantiate(Launcher, Pos.position, Quaternion.identity);
+			UnityEngine.Object.Destroy(gameObject);
+		}
+		Playerspawn = GameObject.Find("Playerspawn");
+		Textmanager = GameObject.Find("TextManager");
 	}
 
 	private int TextNum()

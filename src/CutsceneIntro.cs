@@ -19,10 +19,6 @@ public class CutsceneIntro : MonoBehaviour
 
 	public string[] Text5;
 
-	public CutsceneIntro()
-	{
-	}
-
 	private int TextNum()
 	{
 		// Transforms is indexed by role: 0 and 3 are objects swapped in turn, 1 takes player
@@ -32,7 +28,7 @@ public class CutsceneIntro : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		if (checked(PlayerPrefs.GetInt("Progress") >= 1))
+		if (PlayerPrefs.GetInt("Progress") >= 1)
 		{
 			UnityEngine.Object.Destroy(gameObject);
 		}

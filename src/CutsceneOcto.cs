@@ -38,21 +38,14 @@ public class CutsceneOcto : MonoBehaviour
 
 	public Transform Center;
 
-	public CutsceneOcto()
-	{
-	}
-
 	public virtual void Start()
 	{
-		checked
+		if (PlayerPrefs.GetInt("BloodsquidDefeated") == 1)
 		{
-			if (PlayerPrefs.GetInt("BloodsquidDefeated") == 1)
-			{
-				UnityEngine.Object.Destroy(gameObject);
-			}
-			Playerspawn = GameObject.Find("Playerspawn");
-			Textmanager = GameObject.Find("TextManager");
+			UnityEngine.Object.Destroy(gameObject);
 		}
+		Playerspawn = GameObject.Find("Playerspawn");
+		Textmanager = GameObject.Find("TextManager");
 	}
 
 	private int TextNum()

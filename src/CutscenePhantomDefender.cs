@@ -25,29 +25,22 @@ public class CutscenePhantomDefender : MonoBehaviour
 
 	public Transform[] Transforms;
 
-	public CutscenePhantomDefender()
-	{
-	}
-
 	public virtual void Start()
 	{
-		checked
+		// Castle 3 or more skips the whole scene; Castle 2 only removes Transforms[7], since
+		// Defeated writes 2.
+		if (PlayerPrefs.GetInt("Castle") >= 3)
 		{
-			// Castle 3 or more skips the whole scene; Castle 2 only removes Transforms[7], since
-			// Defeated writes 2.
-			if (PlayerPrefs.GetInt("Castle") >= 3)
-			{
-				UnityEngine.Object.Destroy(gameObject);
-			}
-			else if (PlayerPrefs.GetInt("Castle") >= 2)
-			{
-				// Transforms holds: 0 the boss, 1 the arena wall, 2 the camera, 3 the walker, 4
-				// and 5 and 6 marks, 7 the part removed after a win.
-				UnityEngine.Object.Destroy(Transforms[7].gameObject);
-			}
-			Playerspawn = GameObject.Find("Playerspawn");
-			Textmanager = GameObject.Find("TextManager");
+			UnityEngine.Object.Destroy(gameObject);
 		}
+		else if (PlayerPrefs.GetInt("Castle") >= 2)
+		{
+			// Transforms holds: 0 the boss, 1 the arena wall, 2 the camera, 3 the walker, 4
+			// and 5 and 6 marks, 7 the part removed after a win.
+			UnityEngine.Object.Destroy(Transforms[7].gameObject);
+		}
+		Playerspawn = GameObject.Find("Playerspawn");
+		Textmanager = GameObject.Find("TextManager");
 	}
 
 	private int TextNum()

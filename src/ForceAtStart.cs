@@ -12,10 +12,6 @@ public class ForceAtStart : MonoBehaviour
 
     private Vector2 force;
 
-    public ForceAtStart()
-    {
-    }
-
     public virtual void Start()
     {
         // An axis left at zero gets no push, because force starts zeroed.

@@ -24,10 +24,6 @@ public class ImportantItem : MonoBehaviour
 
     public Texture Mugshot;
 
-    public ImportantItem()
-    {
-    }
-
     public virtual void Start()
     {
         this.Anim = this.GetComponent<Animator>();

@@ -67,7 +67,7 @@ public class BossPitDemon : MonoBehaviour
 	{
 		// Here the Animator is on Transforms[1]; waiting one frame lets other components finish
 		// Start before StopY and MoveToVector are sent to Transforms[0].
-		Anim = (Animator)Transforms[1].GetComponent(typeof(Animator));
+		Anim = Transforms[1].GetComponent<Animator>();
 		yield return null;
 		Transforms[0].SendMessage("StopY");
 		Transforms[0].SendMessage("MoveToVector", new Vector2(Transforms[2].position.x, Transforms[2].position.y));
@@ -89,8 +89,8 @@ public class BossPitDemon : MonoBehaviour
 	// Every frame
 	public virtual void Update()
 	{
-		float health = ((Enemy)gameObject.GetComponent(typeof(Enemy))).Health;
-		float maxHealth = ((Enemy)gameObject.GetComponent(typeof(Enemy))).MaxHealth;
+		float health = gameObject.GetComponent<Enemy>().Health;
+		float maxHealth = gameObject.GetComponent<Enemy>().MaxHealth;
 		HealthBarLeft = health / maxHealth;
 		HealthBarLeft /= 2.7f;
 		if (Target == null)
@@ -140,7 +140,7 @@ public class BossPitDemon : MonoBehaviour
 				Target = GameObject.FindGameObjectWithTag("Player");
 			}
 		}
-		if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health <= 0 && !Dead)
+		if (gameObject.GetComponent<Enemy>().Health <= 0 && !Dead)
 		{
 			// If health is less then or = to zero the boss is defeated//
 			StartCoroutine(Die());
@@ -169,7 +169,7 @@ public class BossPitDemon : MonoBehaviour
 				theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 			}
 			// Each threshold adds one shot: one at 600 or more health, up to six below 200.
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 600)
+			if (gameObject.GetComponent<Enemy>().Health < 600)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -179,7 +179,7 @@ public class BossPitDemon : MonoBehaviour
 					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 500)
+			if (gameObject.GetComponent<Enemy>().Health < 500)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -189,7 +189,7 @@ public class BossPitDemon : MonoBehaviour
 					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 400)
+			if (gameObject.GetComponent<Enemy>().Health < 400)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -199,7 +199,7 @@ public class BossPitDemon : MonoBehaviour
 					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 300)
+			if (gameObject.GetComponent<Enemy>().Health < 300)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -209,7 +209,7 @@ public class BossPitDemon : MonoBehaviour
 					theshot.GetComponent<Rigidbody2D>().AddForce((Vector2)((Target.transform.position - theshot.transform.position) * 50));
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 200)
+			if (gameObject.GetComponent<Enemy>().Health < 200)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -294,7 +294,7 @@ public class BossPitDemon : MonoBehaviour
 			}
 			// Attack2 always fires two shots and adds one below 600, 500 and 300 health, so at
 			// most five.
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 600)
+			if (gameObject.GetComponent<Enemy>().Health < 600)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -325,7 +325,7 @@ public class BossPitDemon : MonoBehaviour
 					}
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 500)
+			if (gameObject.GetComponent<Enemy>().Health < 500)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)
@@ -356,7 +356,7 @@ public class BossPitDemon : MonoBehaviour
 					}
 				}
 			}
-			if (((Enemy)gameObject.GetComponent(typeof(Enemy))).Health < 300)
+			if (gameObject.GetComponent<Enemy>().Health < 300)
 			{
 				yield return new WaitForSeconds(.5f);
 				if (!Dead)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Menu screen, numbered in screen: 0 main, 1 mode choice, 2 character select, 3 online choice, 4 host, 5
+/// Menu screen driven by screen: 0 main, 1 mode choice, 2 character select, 3 online choice, 4 host, 5
 /// lobby, 6 join. Num is the highlighted row within that screen.
 /// </summary>
 public class Menu : MonoBehaviour
